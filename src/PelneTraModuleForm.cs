@@ -683,6 +683,8 @@ namespace RaltaLia.Instruments.PelneTra
 
 			columnWidthForm				= new LVColumnWidthForm();
 
+			settingsPanel				= new PelneTraSettingsPanel();
+
 			InitGrid( DEFAULT_NBR_ROW, DEFAULT_NBR_COL );		
 	
 			defaultFileType				= typeof(PelneTraFile);
@@ -1681,8 +1683,6 @@ namespace RaltaLia.Instruments.PelneTra
 			this.dockPanel.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
 			this.dockPanel.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.dockPanel.DockBackColor = System.Drawing.SystemColors.Control;
-			this.dockPanel.DockTabStatusDocument = false;
-			this.dockPanel.DockTabStatusToolWindow = false;
 			this.dockPanel.Font = new System.Drawing.Font("Tahoma", 11F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.World);
 			this.dockPanel.Location = new System.Drawing.Point(0, 0);
 			this.dockPanel.Name = "dockPanel";
@@ -1730,7 +1730,7 @@ namespace RaltaLia.Instruments.PelneTra
 			dockPaneStripToolWindowGradient1.InactiveTabGradient = tabGradient7;
 			dockPaneStripSkin1.ToolWindowGradient = dockPaneStripToolWindowGradient1;
 			dockPanelSkin1.DockPaneStripSkin = dockPaneStripSkin1;
-			this.dockPanel.Skin = dockPanelSkin1;
+			// DockPanelSuite 3.1.1 has no DockTabStatusDocument or DockTabStatusToolWindow, and its Skin is read-only.
 			this.dockPanel.TabIndex = 3;
 			// 
 			// statusBar

@@ -1,0 +1,157 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+using RaltaLia.Instruments.PelneTra;
+
+namespace PelneTra.Tests
+{
+	/// <summary>
+	/// Starts the table once, as PelneTraMain does, on its own UI thread; the tests drive it there.
+	/// </summary>
+	public class TableFixture : IDisposable
+	{
+		public const int Port = 9150;
+		public PelneTraModuleForm Form;
+		private Queue mAnswers = new Queue();
+
+		public TableFixture()
+		{
+			string dir = Path.GetDirectoryName(typeof(PelneTraModuleForm).Assembly.Location);
+			AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+			{
+				string exe = Path.Combine(dir, new AssemblyName(e.Name).Name + ".exe");
+				return File.Exists(exe) ? Assembly.LoadFrom(exe) : null;
+			};
+			ManualResetEvent loaded = new ManualResetEvent(false);
+			Thread ui = new Thread(() =>
+			{
+				PelneTraMainModule module = new PelneTraMainModule(IntPtr.Zero, Port);
+				RaltaLia.Instruments.PelneTra.PelneTra table = new RaltaLia.Instruments.PelneTra.PelneTra(module, "tcp://localhost:9151/HostFactory.rem", "0");
+				Form = (PelneTraModuleForm)module.ModuleForm;
+				Form.Shown += delegate { loaded.Set(); };
+				System.Windows.Forms.Timer answerer = new System.Windows.Forms.Timer();
+				answerer.Interval = 100;
+				answerer.Tick += OnAnswererTick;
+				answerer.Start();
+				table.run();
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.IsBackground = true;
+			ui.Start();
+			loaded.WaitOne(30000);
+		}
+
+		/// <summary>
+		/// Runs the action on the UI thread; each dialog it opens gets the next answer.
+		/// </summary>
+		public void Run(Action action, params Action<Form>[] answers)
+		{
+			lock (mAnswers)
+			{
+				mAnswers.Clear();
+				foreach (Action<Form> answer in answers)
+					mAnswers.Enqueue(answer);
+			}
+			Form.Invoke(action);
+			lock (mAnswers)
+				Assert.True(mAnswers.Count == 0, "a dialog that was expected did not open");
+		}
+
+		public T Get<T>(Func<T> read)
+		{
+			return (T)Form.Invoke(read);
+		}
+
+		/// <summary>
+		/// Clicks the menu item with the id, as a user does.
+		/// </summary>
+		public void Command(string id, params Action<Form>[] answers)
+		{
+			Run(() => FindItem(Form.Menu.MenuItems, id).PerformClick(), answers);
+		}
+
+		private MenuItem FindItem(Menu.MenuItemCollection items, string id)
+		{
+			RaltaLia.Windows.Forms.LVIdPropertyProvider ids = (RaltaLia.Windows.Forms.LVIdPropertyProvider)Field(Form, "idProvider");
+			foreach (MenuItem item in items)
+			{
+				MenuItem found = ids.GetId(item) == id ? item : FindItem(item.MenuItems, id);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		private void OnAnswererTick(object sender, EventArgs e)
+		{
+			foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
+			{
+				if (!dialog.Modal || !dialog.Visible || dialog.Tag == (object)this)
+					continue;
+				Action<Form> answer;
+				lock (mAnswers)
+				{
+					if (mAnswers.Count == 0)
+						return;
+					answer = (Action<Form>)mAnswers.Dequeue();
+				}
+				dialog.Tag = this;
+				answer(dialog);
+			}
+		}
+
+		public static object Field(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
+		}
+
+		public DataGridView Grid
+		{
+			get { return (DataGridView)Field(Form, "dataGridView"); }
+		}
+
+		/// <summary>
+		/// An answer that clicks the dialog's button whose text or name is given.
+		/// </summary>
+		public static Action<Form> Click(string button, Action<Form> before = null)
+		{
+			return dialog =>
+			{
+				if (before != null)
+					before(dialog);
+				Button found = Controls(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == button || b.Name == button);
+				found.PerformClick();
+			};
+		}
+
+		public static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				yield return child;
+				foreach (Control grandChild in Controls(child))
+					yield return grandChild;
+			}
+		}
+
+		public void Dispose()
+		{
+			Form.Invoke(new Action(() =>
+			{
+				((RaltaLia.LVFileManager)Field(Form, "fileMgr")).CurrentFile.Modified = false;
+				Form.Close();
+			}));
+		}
+	}
+
+	[CollectionDefinition("Table")]
+	public class TableCollection : ICollectionFixture<TableFixture>
+	{
+	}
+}

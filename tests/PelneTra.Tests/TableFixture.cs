@@ -130,6 +130,59 @@ namespace PelneTra.Tests
 			};
 		}
 
+		/// <summary>
+		/// An answer that types the path into a file dialog and clicks its Save or Open button.
+		/// </summary>
+		public static Action<Form> FileName(string path)
+		{
+			return dialog =>
+			{
+				Controls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+				Controls(dialog).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+			};
+		}
+
+		/// <summary>
+		/// An answer that fills the dialog's text boxes by name and clicks OK.
+		/// </summary>
+		public static Action<Form> Fill(params string[] namesAndTexts)
+		{
+			return Click("btnOk", dialog =>
+			{
+				for (int i = 0; i < namesAndTexts.Length; i += 2)
+					Controls(dialog).First(c => c.Name == namesAndTexts[i]).Text = namesAndTexts[i + 1];
+			});
+		}
+
+		/// <summary>
+		/// Starts a fresh, unmodified table.
+		/// </summary>
+		public void NewTable()
+		{
+			Run(() => ((RaltaLia.LVFileManager)Field(Form, "fileMgr")).CurrentFile.Modified = false);
+			Command("File.New");
+		}
+
+		public void SetCell(int row, int col, object value)
+		{
+			Run(() => Grid.Rows[row].Cells[col].Value = value);
+		}
+
+		public object Cell(int row, int col)
+		{
+			return Get(() => Grid.Rows[row].Cells[col].Value);
+		}
+
+		public RaltaLia.Instruments.PelneTra.LVColumnInfo ColumnInfo(int col)
+		{
+			return Get(() => (RaltaLia.Instruments.PelneTra.LVColumnInfo)((ArrayList)Field(Form, "columnsInfo"))[col]);
+		}
+
+		public RaltaLia.LVFile CurrentFile
+		{
+			get { return Get(() => ((RaltaLia.LVFileManager)Field(Form, "fileMgr")).CurrentFile); }
+		}
+
 		public static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
 		{
 			foreach (Control child in parent.Controls)

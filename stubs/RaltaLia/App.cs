@@ -226,6 +226,19 @@ namespace RaltaLia
 
 		protected internal abstract void OnDataTableModifyingData(LVInstrumentEventArgs e);
 
+		private static bool Serves(int port)
+		{
+			try
+			{
+				new TcpClient("localhost", port).Close();
+				return true;
+			}
+			catch (SocketException)
+			{
+				return false;
+			}
+		}
+
 		/// <summary>
 		/// Starts the instrument's program with this program's factory URI, its window handle and
 		/// a free local port, then links to it from a worker thread. One already linked is shown
@@ -266,7 +279,13 @@ namespace RaltaLia
 				Process.Start(type.Assembly.Location, arguments);
 
 			string channelUri = "tcp://localhost:" + port + "/" + type.Name + "Factory.rem";
-			Thread thread = new Thread(delegate() { InitRemotingRelationship(known.Interfaces, known.Name, channelUri); });
+			Thread thread = new Thread(delegate()
+			{
+				// A refused connection fails at once here, so wait until the program serves.
+				for (int i = 0; i < 300 && !Serves(port); i++)
+					Thread.Sleep(100);
+				InitRemotingRelationship(known.Interfaces, known.Name, channelUri);
+			});
 			thread.IsBackground = true;
 			thread.Start();
 		}

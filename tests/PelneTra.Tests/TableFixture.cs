@@ -19,6 +19,8 @@ namespace PelneTra.Tests
 		public const int Port = 9150;
 		public PelneTraModuleForm Form;
 		private Queue mAnswers = new Queue();
+		private int mIdleTicks;
+		private string mUnexpected;
 
 		public TableFixture()
 		{
@@ -58,7 +60,9 @@ namespace PelneTra.Tests
 				foreach (Action<Form> answer in answers)
 					mAnswers.Enqueue(answer);
 			}
+			mUnexpected = null;
 			Form.Invoke(action);
+			Assert.True(mUnexpected == null, "unexpected dialog: " + mUnexpected);
 			lock (mAnswers)
 				Assert.True(mAnswers.Count == 0, "a dialog that was expected did not open");
 		}
@@ -88,22 +92,29 @@ namespace PelneTra.Tests
 			return null;
 		}
 
+		/// <summary>
+		/// Answers the newest open dialog; one that opens another dialog while it is answered gets
+		/// that dialog answered from inside.
+		/// </summary>
 		private void OnAnswererTick(object sender, EventArgs e)
 		{
-			foreach (Form dialog in Application.OpenForms.Cast<Form>().ToArray())
+			Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+			Action<Form> answer = null;
+			lock (mAnswers)
 			{
-				if (!dialog.Modal || !dialog.Visible || dialog.Tag == (object)this)
-					continue;
-				Action<Form> answer;
-				lock (mAnswers)
-				{
-					if (mAnswers.Count == 0)
-						return;
+				if (dialog != null && mAnswers.Count > 0)
 					answer = (Action<Form>)mAnswers.Dequeue();
+				else if (dialog != null && ++mIdleTicks > 30)
+				{
+					mUnexpected = dialog.Text + ": " + string.Join(" ", dialog.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+						.Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(dialog)));
+					dialog.DialogResult = DialogResult.Cancel;
 				}
-				dialog.Tag = this;
-				answer(dialog);
+				if (dialog == null || answer != null)
+					mIdleTicks = 0;
 			}
+			if (answer != null)
+				answer(dialog);
 		}
 
 		public static object Field(object o, string name)
@@ -166,6 +177,21 @@ namespace PelneTra.Tests
 		public void SetCell(int row, int col, object value)
 		{
 			Run(() => Grid.Rows[row].Cells[col].Value = value);
+		}
+
+		/// <summary>
+		/// Makes the cell current and selects the block from it to the other corner.
+		/// </summary>
+		public void Select(int row, int col, int toRow, int toCol)
+		{
+			Run(() =>
+			{
+				Grid.CurrentCell = Grid.Rows[row].Cells[col];
+				Grid.ClearSelection();
+				for (int r = Math.Min(row, toRow); r <= Math.Max(row, toRow); r++)
+					for (int c = Math.Min(col, toCol); c <= Math.Max(col, toCol); c++)
+						Grid.Rows[r].Cells[c].Selected = true;
+			});
 		}
 
 		public object Cell(int row, int col)

@@ -128,7 +128,8 @@ namespace PelneTra.Tests
 		}
 
 		/// <summary>
-		/// An answer that clicks the dialog's button whose text or name is given.
+		/// An answer that clicks the dialog's button whose text or name is given, once the answer
+		/// has returned, so a dialog that the click opens is answered too.
 		/// </summary>
 		public static Action<Form> Click(string button, Action<Form> before = null)
 		{
@@ -137,7 +138,7 @@ namespace PelneTra.Tests
 				if (before != null)
 					before(dialog);
 				Button found = Controls(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == button || b.Name == button);
-				found.PerformClick();
+				dialog.BeginInvoke(new Action(found.PerformClick));
 			};
 		}
 
@@ -149,7 +150,7 @@ namespace PelneTra.Tests
 			return dialog =>
 			{
 				Controls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-				Controls(dialog).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+				Click(dialog.Text == "Save As" ? "Save" : "Open")(dialog);
 			};
 		}
 

@@ -3864,7 +3864,7 @@ namespace RaltaLia.Instruments.PelneTra
 				dataGridView.Columns[i].Visible				= true;
 			}
 
-			dataGridView.CurrentCell						= dataGridView.FirstDisplayedCell;
+			dataGridView.CurrentCell						= dataGridView.FirstDisplayedCell ?? dataGridView.Rows[0].Cells[0];
 
 			// delete previously added column
 			colCnt											= dataGridView.SelectedCells.Count;

@@ -28,7 +28,7 @@ namespace PelneTra.Tests
 		{
 			return TableFixture.Click("btnOk", d =>
 			{
-				TableFixture.Click("btnSelectAll")(d);
+				TableFixture.Press(d, "btnSelectAll");
 				((CheckBox)d.Controls.Find("timeDataCheckBox", true)[0]).Checked = timeData;
 			});
 		}
@@ -70,11 +70,11 @@ namespace PelneTra.Tests
 			Assert.Equal("V1", mTable.ColumnInfo(0).Label);
 			mTable.SetCell(0, 0, "5");
 
-			mTable.Command("Options.RecordSettings", TableFixture.Click("btnOk", d => TableFixture.Click("btnSelectNone")(d)), TableFixture.Click("No"));
+			mTable.Command("Options.RecordSettings", TableFixture.Click("btnOk", d => TableFixture.Press(d, "btnSelectNone")), TableFixture.Click("No"));
 			Assert.Equal("5", mTable.Cell(0, 0));
 			Assert.Equal("V1", mTable.ColumnInfo(0).Label);
 
-			mTable.Command("Options.RecordSettings", TableFixture.Click("btnOk", d => TableFixture.Click("btnSelectNone")(d)), TableFixture.Click("Yes"));
+			mTable.Command("Options.RecordSettings", TableFixture.Click("btnOk", d => TableFixture.Press(d, "btnSelectNone")), TableFixture.Click("Yes"));
 			Assert.Null(mTable.Cell(0, 0));
 			Assert.Equal("A", mTable.ColumnInfo(0).Label);
 		}

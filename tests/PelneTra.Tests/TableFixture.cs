@@ -20,7 +20,10 @@ namespace PelneTra.Tests
 		public PelneTraModuleForm Form;
 		private Queue mAnswers = new Queue();
 		private int mIdleTicks;
-		private string mUnexpected;
+		private static string sUnexpected;
+		private static bool sClickPending;
+		private Form mTop;
+		private int mStable;
 
 		public TableFixture()
 		{
@@ -60,11 +63,20 @@ namespace PelneTra.Tests
 				foreach (Action<Form> answer in answers)
 					mAnswers.Enqueue(answer);
 			}
-			mUnexpected = null;
+			sUnexpected = null;
 			Form.Invoke(action);
-			Assert.True(mUnexpected == null, "unexpected dialog: " + mUnexpected);
+			Assert.True(sUnexpected == null, "unexpected dialog: " + sUnexpected);
 			lock (mAnswers)
 				Assert.True(mAnswers.Count == 0, "a dialog that was expected did not open");
+		}
+
+		/// <summary>
+		/// Gives the answer again to the next dialog check, for an answer that waits.
+		/// </summary>
+		public void Requeue(Action<Form> answer)
+		{
+			lock (mAnswers)
+				mAnswers.Enqueue(answer);
 		}
 
 		public T Get<T>(Func<T> read)
@@ -98,7 +110,14 @@ namespace PelneTra.Tests
 		/// </summary>
 		private void OnAnswererTick(object sender, EventArgs e)
 		{
+			if (sClickPending)
+				return;
 			Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+			// Only a dialog that stays on top for two ticks is answered, not one that is closing.
+			mStable = dialog == mTop ? mStable + 1 : 0;
+			mTop = dialog;
+			if (mStable < 2)
+				return;
 			Action<Form> answer = null;
 			lock (mAnswers)
 			{
@@ -106,15 +125,33 @@ namespace PelneTra.Tests
 					answer = (Action<Form>)mAnswers.Dequeue();
 				else if (dialog != null && ++mIdleTicks > 30)
 				{
-					mUnexpected = dialog.Text + ": " + string.Join(" ", dialog.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
-						.Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(dialog)));
-					dialog.DialogResult = DialogResult.Cancel;
+					Reject(dialog);
 				}
 				if (dialog == null || answer != null)
 					mIdleTicks = 0;
+				if (answer != null)
+					mStable = 0;
 			}
-			if (answer != null)
-				answer(dialog);
+			try
+			{
+				if (answer != null)
+					answer(dialog);
+			}
+			catch (Exception exception)
+			{
+				sUnexpected = dialog.Text + ": " + exception;
+				dialog.DialogResult = DialogResult.Cancel;
+			}
+		}
+
+		/// <summary>
+		/// Closes a dialog that no answer was given for, and keeps its texts for the test's failure.
+		/// </summary>
+		public static void Reject(Form dialog)
+		{
+			sUnexpected = dialog.Text + ": " + string.Join(" ", dialog.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+				.Where(f => f.FieldType == typeof(string)).Select(f => f.GetValue(dialog)));
+			dialog.DialogResult = DialogResult.Cancel;
 		}
 
 		public static object Field(object o, string name)
@@ -135,11 +172,31 @@ namespace PelneTra.Tests
 		{
 			return dialog =>
 			{
-				if (before != null)
-					before(dialog);
-				Button found = Controls(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == button || b.Name == button);
-				dialog.BeginInvoke(new Action(found.PerformClick));
+				sClickPending = true;
+				dialog.BeginInvoke(new Action(() =>
+				{
+					sClickPending = false;
+					try
+					{
+						if (before != null)
+							before(dialog);
+						Press(dialog, button);
+					}
+					catch (Exception exception)
+					{
+						sUnexpected = dialog.Text + ": " + exception;
+						dialog.DialogResult = DialogResult.Cancel;
+					}
+				}));
 			};
+		}
+
+		/// <summary>
+		/// Clicks the dialog's button whose text or name is given.
+		/// </summary>
+		public static void Press(Form dialog, string button)
+		{
+			Controls(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == button || b.Name == button).PerformClick();
 		}
 
 		/// <summary>
@@ -147,11 +204,8 @@ namespace PelneTra.Tests
 		/// </summary>
 		public static Action<Form> FileName(string path)
 		{
-			return dialog =>
-			{
-				Controls(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-				Click(dialog.Text == "Save As" ? "Save" : "Open")(dialog);
-			};
+			return dialog => Click(dialog.Text == "Save As" ? "Save" : "Open",
+				d => Controls(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path)(dialog);
 		}
 
 		/// <summary>

@@ -3009,7 +3009,7 @@ namespace RaltaLia.Instruments.PelneTra
 
 					case "Edit.Insert.Column" :
 						int colCnt						= dataGridView.SelectedCells.Count;
-						DataGridViewCell cell			= dataGridView.Rows[0].Cells[0];
+						DataGridViewCell cell			= new DataGridViewTextBoxCell();	// a blank template: Mono copies a template's value into the new cells
 						int firstColIndex				= dataGridView.SelectedCells[0].ColumnIndex;
 						int lastColIndex				= dataGridView.SelectedCells[colCnt - 1].ColumnIndex;
 						int selectedCol					= Math.Abs(lastColIndex - firstColIndex) + 1;
@@ -3699,8 +3699,8 @@ namespace RaltaLia.Instruments.PelneTra
 
 			RectangleF printBounds;
 
-			//Check if lower than the printable region of the page
-			if((e.Graphics.VisibleClipBounds.Width > e.PageBounds.Width) || (e.Graphics.VisibleClipBounds.Height > e.PageBounds.Height))
+			//Check if lower than the printable region of the page (Mono's printer graphics give an empty region)
+			if((e.Graphics.VisibleClipBounds.Width > e.PageBounds.Width) || (e.Graphics.VisibleClipBounds.Height > e.PageBounds.Height) || e.Graphics.VisibleClipBounds.IsEmpty)
 			{
 				//Clip the width and the height
 				printBounds				 = new RectangleF(  e.MarginBounds.Left + bounds.HardMarginLeft, 
@@ -3791,7 +3791,7 @@ namespace RaltaLia.Instruments.PelneTra
 
 			// add a new column to display row index
 			int colCnt								= dataGridView.SelectedCells.Count;
-			DataGridViewCell cell					= dataGridView.Rows[0].Cells[0];
+			DataGridViewCell cell					= new DataGridViewTextBoxCell();	// a blank template: Mono copies a template's value into the new cells
 			int firstColIndex						= dataGridView.SelectedCells[0].ColumnIndex;
 			int lastColIndex						= dataGridView.SelectedCells[colCnt - 1].ColumnIndex;
 			int selectedCol							= Math.Abs(lastColIndex - firstColIndex) + 1;
@@ -4052,7 +4052,7 @@ namespace RaltaLia.Instruments.PelneTra
 			// add a new column to display the time
 			timeColumn								= 0;
 			int colCnt								= dataGridView.SelectedCells.Count;
-			DataGridViewCell cell					= dataGridView.Rows[0].Cells[0];
+			DataGridViewCell cell					= new DataGridViewTextBoxCell();	// a blank template: Mono copies a template's value into the new cells
 			int firstColIndex						= dataGridView.SelectedCells[0].ColumnIndex;
 			int lastColIndex						= dataGridView.SelectedCells[colCnt - 1].ColumnIndex;
 			int selectedCol							= Math.Abs(lastColIndex - firstColIndex) + 1;

@@ -62,6 +62,8 @@ namespace PelneTra.Tests
 			mTable.Command("Edit.Insert.Column");
 			Assert.Equal(27, mTable.Get(() => mTable.Grid.ColumnCount));
 			Assert.Equal("1", mTable.Cell(0, 3));
+			Assert.Null(mTable.Cell(0, 1));
+			Assert.Null(mTable.Cell(5, 2));
 			Assert.NotEqual("", mTable.ColumnInfo(1).Label);
 			Assert.NotEqual(mTable.ColumnInfo(1).Label, mTable.ColumnInfo(2).Label);
 

@@ -177,7 +177,7 @@ namespace PelneTra.Tests
 			mTable.Command("Help.About", TableFixture.Click("OK", d => text = string.Join("|", d.Controls.Cast<Control>().Select(c => c.Text))));
 			Assert.Contains("Data Table", text);
 			Assert.Contains("2008, " + DateTime.Now.Year, text);
-			Assert.Contains("Version 1.0.0", text);
+			Assert.Contains("|Version 1.0.0|", "|" + text + "|");
 		}
 	}
 }

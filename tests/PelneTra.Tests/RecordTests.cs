@@ -5,23 +5,11 @@ using Xunit;
 namespace PelneTra.Tests
 {
 	[Collection("Table")]
-	public class RecordTests : IDisposable
+	public class RecordTests : HostedTests
 	{
-		private TableFixture mTable;
-		private TestHost mHost;
-
 		public RecordTests(TableFixture table)
+			: base(table)
 		{
-			mTable = table;
-			mHost = new TestHost();
-			mTable.NewTable();
-		}
-
-		public void Dispose()
-		{
-			mHost.Detach();
-			mHost.DataTable.RemoveTableSettings("DMM-1");
-			TestHost.WaitFor(() => !(bool)mTable.Get(() => TableFixture.Field(mTable.Form, "isInstrumentsOpened")));
 		}
 
 		private static Action<Form> ChooseAll(bool timeData)

@@ -10,23 +10,11 @@ using Xunit;
 namespace PelneTra.Tests
 {
 	[Collection("Table")]
-	public class RemoteTests : IDisposable
+	public class RemoteTests : HostedTests
 	{
-		private TableFixture mTable;
-		private TestHost mHost;
-
 		public RemoteTests(TableFixture table)
+			: base(table)
 		{
-			mTable = table;
-			mHost = new TestHost();
-			mTable.NewTable();
-		}
-
-		public void Dispose()
-		{
-			mHost.Detach();
-			mHost.DataTable.RemoveTableSettings("DMM-1");
-			TestHost.WaitFor(() => !(bool)mTable.Get(() => TableFixture.Field(mTable.Form, "isInstrumentsOpened")));
 		}
 
 		[Fact]

@@ -71,4 +71,27 @@ namespace PelneTra.Tests
 			Xunit.Assert.True(condition(), "timed out");
 		}
 	}
+
+	/// <summary>
+	/// Tests that run with a host linked to a fresh table; the host's instrument is removed after.
+	/// </summary>
+	public class HostedTests : IDisposable
+	{
+		protected TableFixture mTable;
+		protected TestHost mHost;
+
+		public HostedTests(TableFixture table)
+		{
+			mTable = table;
+			mHost = new TestHost();
+			mTable.NewTable();
+		}
+
+		public void Dispose()
+		{
+			mHost.Detach();
+			mHost.DataTable.RemoveTableSettings("DMM-1");
+			TestHost.WaitFor(() => !(bool)mTable.Get(() => TableFixture.Field(mTable.Form, "isInstrumentsOpened")));
+		}
+	}
 }

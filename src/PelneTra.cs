@@ -319,6 +319,29 @@ namespace RaltaLia.Instruments.PelneTra
 				base.OnMouseDown(e);
 		}
 
+		/// <summary>
+		/// Mono raises no CellClick or CellMouseClick for a header cell, and its own raisers fail on
+		/// one, so a click on a column or row header raises them here.
+		/// </summary>
+		protected override void OnMouseClick(MouseEventArgs e)
+		{
+			base.OnMouseClick(e);
+			HitTestInfo hit = HitTest(e.X, e.Y);
+			if (isClickable && Type.GetType("Mono.Runtime") != null
+				&& (hit.Type == DataGridViewHitTestType.ColumnHeader || hit.Type == DataGridViewHitTestType.RowHeader))
+			{
+				RaiseMonoEvent("CellClickEvent", new DataGridViewCellEventArgs(hit.ColumnIndex, hit.RowIndex));
+				RaiseMonoEvent("CellMouseClickEvent", new DataGridViewCellMouseEventArgs(hit.ColumnIndex, hit.RowIndex, e.X, e.Y, e));
+			}
+		}
+
+		private void RaiseMonoEvent(string key, EventArgs e)
+		{
+			Delegate handler = Events[typeof(DataGridView).GetField(key, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)];
+			if (handler != null)
+				handler.DynamicInvoke(this, e);
+		}
+
 		private bool isClickable = true;
 
 		public bool IsColEmpty(int columnIndex)

@@ -1,5 +1,7 @@
 using System;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -168,6 +170,30 @@ namespace PelneTra.Tests
 			MenuItem copy = (MenuItem)TableFixture.Field(mTable.Form, "menuContextCopy");
 			mTable.Run(() => copy.PerformClick());
 			Assert.Equal("0", mTable.Get(() => Clipboard.GetText()));
+		}
+
+		[Fact]
+		public void AClickOnAHeaderSwitchesToColumnOrRowCommands()
+		{
+			MethodInfo click = typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
+			MenuItem insertColumn = (MenuItem)TableFixture.Field(mTable.Form, "menuContextInsertColumn");
+			MenuItem insertRow = (MenuItem)TableFixture.Field(mTable.Form, "menuContextInsertRow");
+			mTable.Run(() =>
+			{
+				Rectangle header = mTable.Grid.GetCellDisplayRectangle(2, -1, false);
+				click.Invoke(mTable.Grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, header.X + 5, header.Y + 5, 0) });
+			});
+			Assert.Equal(DataGridViewSelectionMode.ColumnHeaderSelect, mTable.Get(() => mTable.Grid.SelectionMode));
+			Assert.True(mTable.Get(() => insertColumn.Visible));
+			Assert.False(mTable.Get(() => insertRow.Visible));
+
+			mTable.Run(() =>
+			{
+				Rectangle header = mTable.Grid.GetCellDisplayRectangle(-1, 3, false);
+				click.Invoke(mTable.Grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, header.X + 5, header.Y + 5, 0) });
+			});
+			Assert.Equal(DataGridViewSelectionMode.RowHeaderSelect, mTable.Get(() => mTable.Grid.SelectionMode));
+			Assert.True(mTable.Get(() => insertRow.Visible));
 		}
 
 		[Fact]

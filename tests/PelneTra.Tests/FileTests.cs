@@ -135,6 +135,13 @@ namespace PelneTra.Tests
 			mTable.Command("File.New", TableFixture.Click("No"));
 			Assert.Null(mTable.Cell(0, 0));
 			Assert.False(mTable.CurrentFile.Modified);
+
+			string path = Path.Combine(mDir, "prompted.tbl");
+			File.Delete(path);
+			mTable.SetCell(0, 0, "4");
+			mTable.Command("File.New", TableFixture.Click("Yes"), TableFixture.FileName(path));
+			Assert.True(File.Exists(path));
+			Assert.Null(mTable.Cell(0, 0));
 		}
 	}
 }

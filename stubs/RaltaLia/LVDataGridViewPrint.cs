@@ -169,8 +169,6 @@ namespace RaltaLia.Drawing
 
 		/// <summary>
 		/// Index of the last row (not the new-row placeholder) with a value in one of columns, or -1.
-		/// The first column is the row numbers column and does not count: under Mono its cells are
-		/// clones of a data cell and keep that cell's value in every row.
 		/// </summary>
 		private int LastRowWithValue(List<DataGridViewColumn> columns)
 		{
@@ -179,7 +177,7 @@ namespace RaltaLia.Drawing
 				if(mGrid.Rows[j].IsNewRow)
 					continue;
 
-				for(int i = 1; i < columns.Count; i++)
+				for(int i = 0; i < columns.Count; i++)
 				{
 					object value			= mGrid.Rows[j].Cells[columns[i].Index].Value;
 					if(value != null && value != DBNull.Value && value.ToString().Length > 0)

@@ -86,6 +86,11 @@ namespace RaltaLia.Instruments.PelneTra
         public void Activate()
         {
             mInstrumentMainForm.Activate();
+            // Mono's Activate of an MDI container (this form is one) only focuses its active child,
+            // where Windows brings the window to the front: Mono's window system is asked for that.
+            if (Type.GetType("Mono.Runtime") != null)
+                typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethod("Activate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                    .Invoke(null, new object[] { mInstrumentMainForm.Handle });
         }
 
         public void AddTableSetting(string instrument, string instrumentName, ArrayList setting)

@@ -173,7 +173,14 @@ namespace RaltaLia.Host
 						object loaded;
 						using (FileStream stream = File.OpenRead(argument))
 							loaded = new BinaryFormatter().Deserialize(stream);
+						// As a host restoring a table: its instrument is taken away, the settings
+						// are set, then it is added again and the table matches it to them.
+						// Remove and SetSettings are queued on the table's thread; an empty
+						// AddTableData runs there after them, so the add comes last.
+						mProxy.RemoveTableSettings(mReadings.Serial);
 						((ISerializableProxy)mProxy).SetSettings((IEmsSerializable)loaded);
+						mProxy.AddTableData(new ArrayList());
+						mProxy.AddTableSetting(mReadings.Serial, mReadings.Name, mReadings.Settings);
 						Console.WriteLine("load: settings read from " + argument);
 						break;
 					case "show":

@@ -2819,6 +2819,9 @@ namespace RaltaLia.Instruments.PelneTra
 							break;
 						}
 
+						// Mono's print and preview dialogs leave their own print controller on the
+						// document, which would take the next job: print through the standard one.
+						printDocument.PrintController	= new StandardPrintController();
 						printDocument.Print();
 						break;
 
@@ -2829,6 +2832,7 @@ namespace RaltaLia.Instruments.PelneTra
 
 						ComponentResourceManager resources = new ComponentResourceManager(typeof(PelneTraModuleForm));
 
+						printDocument.PrintController	= new StandardPrintController();	// else Mono's preview reuses one left on the document, see File.Print
 						printPreview.Document			= printDocument;
 						printPreview.Icon				= (System.Drawing.Icon)resources.GetObject("$this.Icon");
 						printPreview.PrintPreviewControl.Columns = 2;

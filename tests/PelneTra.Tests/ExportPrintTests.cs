@@ -116,5 +116,26 @@ namespace PelneTra.Tests
 			Assert.Equal(25, mTable.Get(() => mTable.Grid.ColumnCount));
 			Assert.Equal("0", mTable.Cell(0, 0));
 		}
+
+		[Fact]
+		public void PrintAfterAPreviewGoesToThePrinter()
+		{
+			PrintDocument document = (PrintDocument)TableFixture.Field(mTable.Form, "printDocument");
+			bool ended = false;
+			bool preview = true;
+			document.EndPrint += (s, e) => ended = true;
+			document.PrintPage += (s, e) => preview = document.PrintController.IsPreview;
+			Action<Form> close = null;
+			close = dialog =>
+			{
+				if (ended)
+					dialog.Close();
+				else
+					mTable.Requeue(close);
+			};
+			mTable.Command("File.PrintPreview", close);
+			mTable.Command("File.Print", TableFixture.Click("OK"));
+			Assert.False(preview);
+		}
 	}
 }

@@ -3734,6 +3734,11 @@ namespace RaltaLia.Instruments.PelneTra
 
 			int raltaliaSize				= (int)e.Graphics.MeasureString( raltalia, fontLVSOFT).Height;
 
+			// Mono's printer graphics (empty clip bounds) draw text 100/72 too big and too far from
+			// the origin: the header is scaled back so it lands where the preview shows it.
+			if(e.Graphics.VisibleClipBounds.IsEmpty)
+				e.Graphics.ScaleTransform(0.72f, 0.72f);
+
 			//create top right of the page raltalia text
 			e.Graphics.DrawString( raltalia, 
 									fontLVSOFT, 
@@ -3750,6 +3755,7 @@ namespace RaltaLia.Instruments.PelneTra
 								printBounds.Left + ( ( printBounds.Width - e.Graphics.MeasureString( dataTableName, font).Width ) / 2 ),
 								printBounds.Top + 25 );
 			}
+			e.Graphics.ResetTransform();
 
 			int height						= (int)printBounds.Height - raltaliaSize;
 			int width						= (int)printBounds.Width;

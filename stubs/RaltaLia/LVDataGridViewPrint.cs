@@ -27,8 +27,9 @@ namespace RaltaLia.Drawing
 		private bool				mWithPaging;
 		private int					mPageNumber;
 		private int					mMinimumColumnWidth;
-		// First row of the next page to draw.
+		// First row and first column of the next page to draw.
 		private int					mFirstRow;
+		private int					mFirstColumn;
 		// The page is drawn on Mono's printer graphics (see DrawText).
 		private bool				mMonoPrinter;
 
@@ -52,7 +53,7 @@ namespace RaltaLia.Drawing
 		}
 
 		/// <summary>
-		/// Number of pages drawn in this job; setting it to 0 starts again at the first row.
+		/// Number of pages drawn in this job; setting it to 0 starts again at the first row and column.
 		/// </summary>
 		public int PageNumber
 		{
@@ -61,7 +62,7 @@ namespace RaltaLia.Drawing
 			{
 				mPageNumber		= value;
 				if(value == 0)
-					mFirstRow	= 0;
+					mFirstRow	= mFirstColumn = 0;
 			}
 		}
 
@@ -76,7 +77,8 @@ namespace RaltaLia.Drawing
 
 		/// <summary>
 		/// Draws the next page of the table into the visible clip bounds of g: the headers, then
-		/// as many rows as fit, down to the last row holding a value. Returns true while rows remain.
+		/// as many rows as fit, down to the last row holding a value, of as many columns as fit; the
+		/// columns past the page's width go on further pages. Returns true while rows or columns remain.
 		/// </summary>
 		public bool DrawDataGridView(Graphics g)
 		{
@@ -121,9 +123,11 @@ namespace RaltaLia.Drawing
 			float rowHeight					= font.GetHeight(g) + 2 * CellPadding;
 			float headerHeight				= headerLines * font.GetHeight(g) + 2 * CellPadding;
 
+			// This page's columns: from mFirstColumn as many as fit, at least one.
+			int endColumn					= mFirstColumn;
 			float tableWidth				= 0;
-			foreach(float w in widths)
-				tableWidth					+= w;
+			while(endColumn < columns.Count && (tableWidth + widths[endColumn] <= area.Width || endColumn == mFirstColumn))
+				tableWidth					+= widths[endColumn++];
 
 			float left						= area.Left;
 			if(mCenterOnPage && tableWidth < area.Width)
@@ -132,7 +136,7 @@ namespace RaltaLia.Drawing
 
 			// Headers
 			float x							= left;
-			for(int i = 0; i < columns.Count; i++)
+			for(int i = mFirstColumn; i < endColumn; i++)
 			{
 				RectangleF cell				= new RectangleF(x, y, widths[i], headerHeight);
 				g.FillRectangle(Brushes.LightGray, cell);
@@ -150,7 +154,7 @@ namespace RaltaLia.Drawing
 					continue;
 
 				x							= left;
-				for(int i = 0; i < columns.Count; i++)
+				for(int i = mFirstColumn; i < endColumn; i++)
 				{
 					DataGridViewCell gridCell	= mGrid.Rows[row].Cells[columns[i].Index];
 					RectangleF cell			= new RectangleF(x, y, widths[i], rowHeight);
@@ -162,9 +166,11 @@ namespace RaltaLia.Drawing
 			}
 
 			mPageNumber++;
-			mFirstRow						= row;
+			mFirstColumn					= endColumn < columns.Count ? endColumn : 0;
+			if(mFirstColumn == 0)
+				mFirstRow					= row;
 
-			return row <= lastRow;
+			return mFirstColumn > 0 || row <= lastRow;
 		}
 
 		/// <summary>

@@ -315,7 +315,8 @@ namespace RaltaLia.Instruments.PelneTra
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
-			if (isClickable)
+			// Mono's grid moves the selection on a right button press, Windows' does not.
+			if (isClickable && (e.Button != MouseButtons.Right || Type.GetType("Mono.Runtime") == null))
 				base.OnMouseDown(e);
 		}
 

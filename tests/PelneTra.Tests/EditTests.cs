@@ -197,6 +197,22 @@ namespace PelneTra.Tests
 		}
 
 		[Fact]
+		public void ARightClickKeepsALargerSelection()
+		{
+			Fill(2, 3);
+			mTable.Select(0, 1, 1, 2);
+			MethodInfo press = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+			mTable.Run(() =>
+			{
+				Rectangle cell = mTable.Grid.GetCellDisplayRectangle(2, 1, false);
+				press.Invoke(mTable.Grid, new object[] { new MouseEventArgs(MouseButtons.Right, 1, cell.X + 5, cell.Y + 5, 0) });
+			});
+			MenuItem copy = (MenuItem)TableFixture.Field(mTable.Form, "menuContextCopy");
+			mTable.Run(() => copy.PerformClick());
+			Assert.Equal("1\t2\r\n11\t12", mTable.Get(() => Clipboard.GetText()));
+		}
+
+		[Fact]
 		public void AboutShowsNameVersionAndYears()
 		{
 			string text = null;

@@ -322,7 +322,8 @@ namespace RaltaLia.Instruments.PelneTra
 
 		/// <summary>
 		/// Mono raises no CellClick or CellMouseClick for a header cell, and its own raisers fail on
-		/// one, so a click on a column or row header raises them here.
+		/// one, so a click on a column or row header raises them here. Nor does it move the current
+		/// cell into the column or row that a left click on its header selects, as Windows does.
 		/// </summary>
 		protected override void OnMouseClick(MouseEventArgs e)
 		{
@@ -331,6 +332,8 @@ namespace RaltaLia.Instruments.PelneTra
 			if (isClickable && Type.GetType("Mono.Runtime") != null
 				&& (hit.Type == DataGridViewHitTestType.ColumnHeader || hit.Type == DataGridViewHitTestType.RowHeader))
 			{
+				if (e.Button == MouseButtons.Left && SelectionMode == (hit.RowIndex == -1 ? DataGridViewSelectionMode.ColumnHeaderSelect : DataGridViewSelectionMode.RowHeaderSelect))
+					SetCurrentCellAddressCore(Math.Max(hit.ColumnIndex, 0), Math.Max(hit.RowIndex, 0), true, false, false);
 				RaiseMonoEvent("CellClickEvent", new DataGridViewCellEventArgs(hit.ColumnIndex, hit.RowIndex));
 				RaiseMonoEvent("CellMouseClickEvent", new DataGridViewCellMouseEventArgs(hit.ColumnIndex, hit.RowIndex, e.X, e.Y, e));
 			}

@@ -2104,6 +2104,7 @@ namespace RaltaLia.Instruments.PelneTra
 		{			
 			dataGridView.RefreshEdit();
 
+			dataGridView.ClearSelection();	// Mono's grid fails when its columns are removed under a column selection
             dataGridView.Columns.Clear();
 
             dataGridView.SelectionMode = DataGridViewSelectionMode.CellSelect;
@@ -2149,6 +2150,7 @@ namespace RaltaLia.Instruments.PelneTra
 		/// </summary>
 		private void InitRows(int nbrRow)
 		{			
+			dataGridView.ClearSelection();	// Mono's grid fails when its rows are removed under a column selection
 			dataGridView.Rows.Clear();
 			
 			dataGridView.Rows.Add(nbrRow);

@@ -213,6 +213,19 @@ namespace PelneTra.Tests
 		}
 
 		[Fact]
+		public void NewWithAColumnSelectedStartsAFreshTable()
+		{
+			mTable.Run(() =>
+			{
+				mTable.Grid.SelectionMode = DataGridViewSelectionMode.ColumnHeaderSelect;
+				mTable.Grid.Columns[3].Selected = true;
+			});
+			mTable.NewTable();
+			mTable.Run(() => mTable.Grid.Refresh());
+			Assert.Equal(0, mTable.Get(() => mTable.Grid.SelectedColumns.Count));
+		}
+
+		[Fact]
 		public void AboutShowsNameVersionAndYears()
 		{
 			string text = null;

@@ -3087,14 +3087,14 @@ namespace RaltaLia.Instruments.PelneTra
 
 						int rowToInsert				= (lastRowIndex > firstRowIndex) ? firstRowIndex : lastRowIndex;
 				
-						// Inserted rows push rows off the end. The removals keep the grid at
-						// DEFAULT_NBR_ROW rows plus the new-row placeholder.
+						// Inserted rows push the last rows off the end. The removals keep the grid
+						// at its number of rows plus the new-row placeholder.
 						dataGridView.Rows.Insert(rowToInsert, selectedRow);
 				
 						for(int i = 0; i < selectedRow; i++) 
 						{								
 							//remove last row
-							dataGridView.Rows.RemoveAt(DEFAULT_NBR_ROW);
+							dataGridView.Rows.RemoveAt(dataGridView.Rows.Count - 2);
                         }
 						
 						this.NumberRows();						

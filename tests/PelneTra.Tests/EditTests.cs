@@ -226,6 +226,21 @@ namespace PelneTra.Tests
 		}
 
 		[Fact]
+		public void InsertRowOnALongerGridPushesTheLastRowOff()
+		{
+			Fill(3, 1);
+			mTable.Select(0, 0, 2, 0);
+			mTable.Command("Edit.Copy");
+			mTable.Select(98, 0, 98, 0);
+			mTable.Command("Edit.Paste");
+			mTable.Select(2, 0, 2, 0);
+			mTable.Command("Edit.Insert.Row");
+			Assert.Equal(101, mTable.Get(() => mTable.Grid.Rows.Count - 1));
+			Assert.Equal("0", mTable.Cell(99, 0));
+			Assert.Equal("10", mTable.Cell(100, 0));
+		}
+
+		[Fact]
 		public void AboutShowsNameVersionAndYears()
 		{
 			string text = null;

@@ -3113,7 +3113,7 @@ namespace RaltaLia.Instruments.PelneTra
 						int colCount				= dataGridView.SelectedCells.Count;
 						int firstCol				= dataGridView.SelectedCells[0].ColumnIndex;
 						int lastCol					= dataGridView.SelectedCells[colCount - 1].ColumnIndex;
-						int selectedCols			= Math.Abs(lastCol - firstCol) + 1;
+						int selectedCols			= Math.Min(Math.Abs(lastCol - firstCol) + 1, dataGridView.Columns.Count - 1);
 
 						int columnToDelete;
 

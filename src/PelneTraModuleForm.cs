@@ -4172,7 +4172,7 @@ namespace RaltaLia.Instruments.PelneTra
 			
 			if(this.insertColumnInGraph)
 			{
-				module.AddRecordSettingsToGraph();				
+				BeginInvoke(new MethodInvoker(module.AddRecordSettingsToGraph));	// after the commit: Mono raises CellValidated before it commits the value
 				this.insertColumnInGraph = false;
 
 				return;

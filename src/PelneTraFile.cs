@@ -104,8 +104,7 @@ namespace RaltaLia.Instruments.PelneTra
         /// <returns>The data table file, or null if the file has the wrong format.</returns>
         public static LVFile OpenOldFile(string aFileName)
         {
-            // The file is opened read-write although it is only read.
-            FileStream	    stream = new FileStream(aFileName, FileMode.Open, FileAccess.ReadWrite);
+            FileStream	    stream = new FileStream(aFileName, FileMode.Open, FileAccess.Read);
             BinaryReader	reader = new BinaryReader(stream);
             string			typeName = "";
             char			fileChar;

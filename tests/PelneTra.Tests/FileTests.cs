@@ -93,7 +93,10 @@ namespace PelneTra.Tests
 				}
 			}
 			mTable.NewTable();
-			mTable.Command("File.Open", TableFixture.FileName(path));
+			// Held open for reading only, it can be read but not written, as a read-only file (which
+			// root may write) can.
+			using (File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+				mTable.Command("File.Open", TableFixture.FileName(path));
 
 			Assert.Equal(2, mTable.Get(() => mTable.Grid.ColumnCount));
 			Assert.Equal("Label1", mTable.ColumnInfo(1).Label);

@@ -9,6 +9,8 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Windows.Forms;
 
+using RaltaLia.Localization;
+
 namespace RaltaLia
 {
 	public enum ParamId
@@ -226,7 +228,8 @@ namespace RaltaLia.Windows.Forms
 		public string BrowserDefaultExt { get; set; }
 
 		/// <summary>
-		/// The menu item under which the files opened or saved are kept, newest first.
+		/// The menu item under which the files opened or saved are kept, newest first, also
+		/// between runs.
 		/// </summary>
 		public MenuItem MRUMenuItem
 		{
@@ -238,8 +241,18 @@ namespace RaltaLia.Windows.Forms
 		{
 		}
 
+		/// <summary>
+		/// Makes the file the current document. An empty list of recent files (a new run) first
+		/// gets back the one kept beside the module's settings.
+		/// </summary>
 		protected int NewFile(LVFileManager fileMgr, LVFile file)
 		{
+			if (mMRUMenuItem.MenuItems.Count == 0)
+			{
+				Hashtable files = RecentFiles.Read();
+				for (int i = files.Count - 1; i >= 0; i--)
+					AddRecentFile(fileMgr, (string)files[i]);
+			}
 			return fileMgr.Add(file);
 		}
 
@@ -268,12 +281,16 @@ namespace RaltaLia.Windows.Forms
 
 		/// <summary>
 		/// Opens a recent file in place of the current document, which is offered for saving
-		/// first. Returns its id, -1 when it can't be read, -2 when cancelled.
+		/// first. Returns its id, -1 when it can't be read (shown with the message of File > Open),
+		/// -2 when cancelled.
 		/// </summary>
 		protected virtual int OpenRecentFile(LVFileManager fileMgr, string fileName)
 		{
 			int prevId = fileMgr.CurrentID;
 			int id = OpenFile(fileMgr, fileName);
+			if (id == -1)
+				MessageBox.Show(LVLanguage.GetText("LKEY_84", GetType().Assembly), LVLanguage.GetText("LKEY_56", GetType().Assembly),
+					MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			if (id >= 0 && CloseFileWithResult(fileMgr, prevId) == DialogResult.Cancel)
 			{
 				CloseFile(fileMgr, id);
@@ -348,6 +365,15 @@ namespace RaltaLia.Windows.Forms
 			MenuItem recent = new MenuItem(fileName);
 			recent.Click += delegate { OpenRecentFile(fileMgr, fileName); };
 			mMRUMenuItem.MenuItems.Add(0, recent);
+			Hashtable files = new Hashtable();
+			for (int i = 0; i < mMRUMenuItem.MenuItems.Count; i++)
+				files[i] = mMRUMenuItem.MenuItems[i].Text;
+			RecentFiles.Write(files);
+		}
+
+		private LVXmlSettingsPersistor RecentFiles
+		{
+			get { return new LVXmlSettingsPersistor(GetType().Assembly.GetName().Name + ".RecentFiles"); }
 		}
 	}
 }

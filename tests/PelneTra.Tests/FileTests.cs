@@ -66,6 +66,32 @@ namespace PelneTra.Tests
 		}
 
 		[Fact]
+		public void RecentFilesAreKeptForTheNextRunAndOneGoneFromDiskShowsTheMessage()
+		{
+			string path = Path.Combine(mDir, "kept.tbl");
+			string gone = Path.Combine(mDir, "gone.tbl");
+			File.Delete(path);
+			File.Delete(gone);
+			mTable.NewTable();
+			mTable.SetCell(2, 2, "17");
+			mTable.Command("File.SaveAs", TableFixture.FileName(gone));
+			mTable.Command("File.SaveAs", TableFixture.FileName(path));
+			File.Delete(gone);
+
+			// A new run starts with an empty list, and its first table brings the kept one back.
+			mTable.Run(() => mTable.Form.MRUMenuItem.MenuItems.Clear());
+			mTable.Command("File.New");
+			MenuItem[] recent = mTable.Get(() => mTable.Form.MRUMenuItem.MenuItems.Cast<MenuItem>().ToArray());
+			mTable.Run(() => recent.Single(m => m.Text == path).PerformClick());
+			Assert.Equal("17", mTable.Cell(2, 2));
+
+			string caption = null;
+			mTable.Run(() => recent.Single(m => m.Text == gone).PerformClick(), TableFixture.Click("OK", d => caption = d.Text));
+			Assert.Equal("Data Table", caption);
+			Assert.Equal(path, mTable.CurrentFile.Name);
+		}
+
+		[Fact]
 		public void OpenReadsATableInTheOldBinaryFormat()
 		{
 			string path = Path.Combine(mDir, "old.tbl");

@@ -393,6 +393,9 @@ namespace RaltaLia.Instruments.PelneTra
 			this.Module.Dispose();
 			if (closingHandler != null) closingHandler(new LVInstrumentEventArgs(this));
 			base.Dispose();
+			// Mono ends the program only after the channel's accept thread, which now and then stays blocked in
+			// accept() (Windows ends it with the process): stop the channel here.
+			ChannelServices.UnregisterChannel(ChannelServices.GetChannel(typeof(PelneTra).FullName + ".Channel"));
 		}
 		#endregion Constructors and Destructor
 		#region Public Properties

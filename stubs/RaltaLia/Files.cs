@@ -251,7 +251,7 @@ namespace RaltaLia.Windows.Forms
 			{
 				Hashtable files = RecentFiles.Read();
 				for (int i = files.Count - 1; i >= 0; i--)
-					AddRecentFile(fileMgr, (string)files[i]);
+					AddRecentFile(fileMgr, (string)files[i], false);
 			}
 			return fileMgr.Add(file);
 		}
@@ -350,7 +350,11 @@ namespace RaltaLia.Windows.Forms
 			return result;
 		}
 
-		private void AddRecentFile(LVFileManager fileMgr, string fileName)
+		/// <summary>
+		/// Puts the file at the top of the recent files and, unless they are being read back, keeps
+		/// the list beside the module's settings.
+		/// </summary>
+		private void AddRecentFile(LVFileManager fileMgr, string fileName, bool keep = true)
 		{
 			if (mMRUMenuItem == null)
 				return;
@@ -365,6 +369,8 @@ namespace RaltaLia.Windows.Forms
 			MenuItem recent = new MenuItem(fileName);
 			recent.Click += delegate { OpenRecentFile(fileMgr, fileName); };
 			mMRUMenuItem.MenuItems.Add(0, recent);
+			if (!keep)
+				return;
 			Hashtable files = new Hashtable();
 			for (int i = 0; i < mMRUMenuItem.MenuItems.Count; i++)
 				files[i] = mMRUMenuItem.MenuItems[i].Text;

@@ -3133,6 +3133,7 @@ namespace RaltaLia.Instruments.PelneTra
 							timeColumn = -1;
 						}
 
+						dataGridView.CurrentCell	= dataGridView.Rows[dataGridView.CurrentCell.RowIndex].Cells[0];	// scrolls back first: Mono's grid fails to paint when columns it is scrolled past are removed
 						for(int i = 0; i < selectedCols; i++)
 						{
 							dataGridView.Columns.RemoveAt(columnToDelete);

@@ -83,6 +83,17 @@ namespace PelneTra.Tests
 		}
 
 		[Fact]
+		public void DeleteColumnWhileTheGridIsScrolledRightLeavesAGridThatPaints()
+		{
+			Fill(1, 3);
+			mTable.Select(0, 24, 0, 3);
+			mTable.Command("Edit.Delete.Column");
+			mTable.Run(() => mTable.Grid.Refresh());
+			Assert.Equal(3, mTable.Get(() => mTable.Grid.ColumnCount));
+			Assert.Equal("2", mTable.Cell(0, 2));
+		}
+
+		[Fact]
 		public void InsertAndDeleteRowsShiftTheRowsAndKeepTheirNumber()
 		{
 			Fill(3, 1);

@@ -339,6 +339,28 @@ namespace RaltaLia.Instruments.PelneTra
 			}
 		}
 
+		/// <summary>
+		/// Mono's grid starts editing on any message of a letter or digit key, with Ctrl held too;
+		/// Windows' only when such a key goes down without Ctrl.
+		/// </summary>
+		protected override bool ProcessKeyEventArgs(ref Message m)
+		{
+			noEditOnKey = Type.GetType("Mono.Runtime") != null && (m.Msg != 0x100 || (ModifierKeys & Keys.Control) != 0);
+			try
+			{
+				return base.ProcessKeyEventArgs(ref m);
+			}
+			finally
+			{
+				noEditOnKey = false;
+			}
+		}
+
+		public override bool BeginEdit(bool selectAll)
+		{
+			return !noEditOnKey && base.BeginEdit(selectAll);
+		}
+
 		private void RaiseMonoEvent(string key, EventArgs e)
 		{
 			Delegate handler = Events[typeof(DataGridView).GetField(key, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)];
@@ -347,6 +369,7 @@ namespace RaltaLia.Instruments.PelneTra
 		}
 
 		private bool isClickable = true;
+		private bool noEditOnKey;
 
 		public bool IsColEmpty(int columnIndex)
 		{

@@ -676,18 +676,19 @@ namespace RaltaLia.Instruments.PelneTra
 			{
 				for (int k = 0; k < ((ArrayList)data[j]).Count; k++)
 				{
+					x = "";
 					if (((ArrayList)data[j])[k] != null)
 					{
 						x = ((ArrayList)data[j])[k].ToString();
 						outfile.Write(x);
-						outfile.Write("\t");
-
-						if (i < 8)
-						{
-							outfile.Write("\t");
-						}
-						i = x.Length;
 					}
+					outfile.Write("\t");
+
+					if (i < 8)
+					{
+						outfile.Write("\t");
+					}
+					i = x.Length;
 				}
 
 				i = 0;
@@ -719,9 +720,9 @@ namespace RaltaLia.Instruments.PelneTra
 					{
 						x = ((ArrayList)data[j])[k].ToString();
 						outfile.Write(x);
-						if(k < ((ArrayList)data[j]).Count-1)
-							outfile.Write(" ");
-					}					
+					}
+					if(k < ((ArrayList)data[j]).Count-1)
+						outfile.Write(" ");
 				}
 				outfile.Write('\r');
 				outfile.Write('\n');
@@ -850,11 +851,11 @@ namespace RaltaLia.Instruments.PelneTra
 					{
 						x = ((ArrayList)data[j])[k].ToString();
 						outfile.Write(x);
+					}
 
-						if (k < ((ArrayList)data[j]).Count-1)
-						{
-							outfile.Write(separator);
-						}
+					if (k < ((ArrayList)data[j]).Count-1)
+					{
+						outfile.Write(separator);
 					}
 				}
 				outfile.Write("\r\n");

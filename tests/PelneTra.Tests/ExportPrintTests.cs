@@ -34,24 +34,28 @@ namespace PelneTra.Tests
 			return path;
 		}
 
+		/// <summary>
+		/// Every row keeps a field for each column, an empty cell's too, so D1's 4 stays under D.
+		/// </summary>
 		[Fact]
 		public void ExportWritesLabelsModesUnitsThenTheRowsAsDatTxtAndCsv()
 		{
 			foreach (string name in new[] { "x.dat", "x.txt", "x.csv" })
 				File.Delete(Path.Combine(mDir, name));
+			mTable.SetCell(0, 3, "4");
 			string[] dat = File.ReadAllLines(Export("x.dat"));
-			Assert.StartsWith("A B C", dat[0]);
-			Assert.Equal("1.5 2 ", dat[3]);
-			Assert.Equal("-3 ", dat[4]);
+			Assert.StartsWith("A B C D", dat[0]);
+			Assert.Equal("1.5 2  4" + new string(' ', 21), dat[3]);
+			Assert.Equal("-3" + new string(' ', 24), dat[4]);
 			Assert.Equal(103, dat.Length);
 
 			string[] txt = File.ReadAllLines(Export("x.txt"));
-			Assert.Equal("1.5\t\t2\t\t", txt[3]);
+			Assert.StartsWith("1.5\t\t2\t\t\t\t4\t\t\t\t", txt[3]);
 
 			string[] csv = File.ReadAllLines(Export("x.csv"));
 			string separator = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
 			Assert.StartsWith("A" + separator + "B" + separator, csv[0]);
-			Assert.Equal("1.5" + separator + "2" + separator, csv[3]);
+			Assert.Equal(new[] { "1.5", "2", "", "4" }.Concat(Enumerable.Repeat("", 21)), csv[3].Split(separator[0]));
 		}
 
 		[Fact]

@@ -3835,8 +3835,7 @@ namespace RaltaLia.Instruments.PelneTra
 			Font fPrev = dataGridView.Font;
 			dataGridView.Font								= new Font("Arial", 12, FontStyle.Regular, GraphicsUnit.Point);
 
-			// Hides empty columns from the right until a column with data is found. nbrRow becomes
-			// the last row with data in that column.
+			// Hides empty columns from the right until a column with data is found.
 			for( int i = dataGridView.Columns.Count - 1 ; i >= 1; i-- )
 			{
 				bool colVisible								= false;
@@ -3861,7 +3860,12 @@ namespace RaltaLia.Instruments.PelneTra
 					break;
 			}
 
-			// Row numbers are written only down to the last data row found above.
+			// Row numbers are written down to the last row that holds a value in any column.
+			for(int i = 1; i < dataGridView.Columns.Count; i++)
+				for(int j = nbrRow + 1; j < dataGridView.Rows.Count; j++)
+					if(dataGridView.Rows[j].Cells[i].Value != null)
+						nbrRow								= j;
+
 			for(int j= 0; j <= nbrRow; j++)
 			{
 				dataGridView.Rows[j].Cells[0].Value				= (j+1).ToString();

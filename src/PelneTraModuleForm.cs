@@ -3417,6 +3417,7 @@ namespace RaltaLia.Instruments.PelneTra
 							((LVColumnInfo)columnsInfo[timeColumn]).Unit	= timerSetting.Units;
 							currentTimeUnits								= timerSetting.TimeUnits;
 							MakeHeaderText(timeColumn);
+							dataTable.ModifySettings();
 
 							initialTime					= 0;
 							lastStartTime				= 0;

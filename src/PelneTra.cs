@@ -682,13 +682,13 @@ namespace RaltaLia.Instruments.PelneTra
 						x = ((ArrayList)data[j])[k].ToString();
 						outfile.Write(x);
 					}
+					i = x.Length;
 					outfile.Write("\t");
 
 					if (i < 8)
 					{
 						outfile.Write("\t");
 					}
-					i = x.Length;
 				}
 
 				i = 0;

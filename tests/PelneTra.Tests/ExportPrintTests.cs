@@ -35,7 +35,8 @@ namespace PelneTra.Tests
 		}
 
 		/// <summary>
-		/// Every row keeps a field for each column, an empty cell's too, so D1's 4 stays under D.
+		/// Every row keeps a field for each column, an empty cell's too, so D1's 4 stays under D;
+		/// in the .txt each field takes its second tab by its own length, so a long label keeps C in line.
 		/// </summary>
 		[Fact]
 		public void ExportWritesLabelsModesUnitsThenTheRowsAsDatTxtAndCsv()
@@ -49,12 +50,15 @@ namespace PelneTra.Tests
 			Assert.Equal("-3" + new string(' ', 24), dat[4]);
 			Assert.Equal(103, dat.Length);
 
+			mTable.Select(0, 1, 0, 1);
+			mTable.Command("Edit.Properties", TableFixture.Fill("textBoxLabel", "Bath-Level"));
 			string[] txt = File.ReadAllLines(Export("x.txt"));
+			Assert.StartsWith("A\t\tBath-Level\tC\t\tD\t\t", txt[0]);
 			Assert.StartsWith("1.5\t\t2\t\t\t\t4\t\t\t\t", txt[3]);
 
 			string[] csv = File.ReadAllLines(Export("x.csv"));
 			string separator = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
-			Assert.StartsWith("A" + separator + "B" + separator, csv[0]);
+			Assert.StartsWith("A" + separator + "Bath-Level" + separator, csv[0]);
 			Assert.Equal(new[] { "1.5", "2", "", "4" }.Concat(Enumerable.Repeat("", 21)), csv[3].Split(separator[0]));
 		}
 

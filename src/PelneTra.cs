@@ -361,6 +361,17 @@ namespace RaltaLia.Instruments.PelneTra
 			return !noEditOnKey && base.BeginEdit(selectAll);
 		}
 
+		/// <summary>
+		/// Mono's grid takes no focus back from the editor that Escape removes; Windows' keeps it.
+		/// </summary>
+		protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+		{
+			bool processed = base.ProcessDataGridViewKey(e);
+			if (e.KeyCode == Keys.Escape && Type.GetType("Mono.Runtime") != null)
+				Focus();
+			return processed;
+		}
+
 		private void RaiseMonoEvent(string key, EventArgs e)
 		{
 			Delegate handler = Events[typeof(DataGridView).GetField(key, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)];

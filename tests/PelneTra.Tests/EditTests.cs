@@ -138,6 +138,25 @@ namespace PelneTra.Tests
 			Assert.Equal(100, mTable.Get(() => mTable.Grid.Rows.Count - 1));
 		}
 
+		/// <summary>
+		/// Escape reaches the grid from its editor as the editor's dialog key; the grid keeps the focus.
+		/// </summary>
+		[Fact]
+		public void EscapeInACellEditorCancelsTheEditAndTheGridKeepsTheFocus()
+		{
+			mTable.SetCell(0, 1, "7");
+			mTable.Run(() =>
+			{
+				mTable.Grid.Focus();
+				mTable.Grid.CurrentCell = mTable.Grid.Rows[0].Cells[1];
+				mTable.Grid.BeginEdit(true);
+				mTable.Grid.EditingControl.Text = "9";
+				typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mTable.Grid, new object[] { Keys.Escape });
+			});
+			Assert.Equal("7", mTable.Cell(0, 1));
+			Assert.True(mTable.Get(() => mTable.Grid.Focused));
+		}
+
 		[Fact]
 		public void PropertiesSetsTheColumnTextsAndRescalesValuesForANewPrefix()
 		{

@@ -372,6 +372,22 @@ namespace RaltaLia.Instruments.PelneTra
 			return processed;
 		}
 
+		/// <summary>
+		/// Mono's grid keeps its header row one line high when a header text changes; Windows' fits
+		/// it to the header with the most lines when the height's size mode is AutoSize.
+		/// </summary>
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			if (Type.GetType("Mono.Runtime") != null && ColumnHeadersHeightSizeMode == DataGridViewColumnHeadersHeightSizeMode.AutoSize)
+			{
+				int lines = 1;
+				foreach (DataGridViewColumn column in Columns)
+					lines = Math.Max(lines, column.HeaderText.Split('\n').Length);
+				ColumnHeadersHeight = 23 + (lines - 1) * ColumnHeadersDefaultCellStyle.Font.Height;	// 23: Mono's one-line header row
+			}
+			base.OnPaint(e);
+		}
+
 		private void RaiseMonoEvent(string key, EventArgs e)
 		{
 			Delegate handler = Events[typeof(DataGridView).GetField(key, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)];

@@ -160,6 +160,7 @@ namespace PelneTra.Tests
 		[Fact]
 		public void PropertiesSetsTheColumnTextsAndRescalesValuesForANewPrefix()
 		{
+			int oneLine = mTable.Get(() => mTable.Grid.ColumnHeadersHeight);
 			mTable.SetCell(0, 0, "2.5");
 			mTable.SetCell(1, 0, "-1");
 			mTable.Select(0, 0, 0, 0);
@@ -170,9 +171,14 @@ namespace PelneTra.Tests
 			Assert.Equal(-1000f, Convert.ToSingle(mTable.Cell(1, 0)), 1);
 			Assert.Equal("uV", mTable.ColumnInfo(0).Unit);
 			Assert.Equal("U\n (uV)", mTable.Get(() => mTable.Grid.Columns[0].HeaderText));
+			mTable.Run(() => mTable.Grid.Refresh());
+			Assert.True(mTable.Get(() => mTable.Grid.ColumnHeadersHeight) > oneLine);
 
 			mTable.Command("Edit.Properties", TableFixture.Click("btnCancel", d => d.Controls.Find("textBoxUnit", true)[0].Text = "V"));
 			Assert.Equal("uV", mTable.ColumnInfo(0).Unit);
+			mTable.NewTable();
+			mTable.Run(() => mTable.Grid.Refresh());
+			Assert.Equal(oneLine, mTable.Get(() => mTable.Grid.ColumnHeadersHeight));
 		}
 
 		[Fact]

@@ -687,7 +687,6 @@ namespace RaltaLia.Instruments.PelneTra
 		{
 			StreamWriter outfile = null;
 			System.IO.FileStream fs;
-			int i = 0;
 
 			fs = new System.IO.FileStream(fileName, System.IO.FileMode.Create);
 			outfile = new System.IO.StreamWriter(fs);
@@ -709,16 +708,14 @@ namespace RaltaLia.Instruments.PelneTra
 						x = ((ArrayList)data[j])[k].ToString();
 						outfile.Write(x);
 					}
-					i = x.Length;
 					outfile.Write("\t");
 
-					if (i < 8)
+					if (x.Length < 8)
 					{
 						outfile.Write("\t");
 					}
 				}
 
-				i = 0;
 				outfile.Write('\r');
 				outfile.Write('\n');
 			}

@@ -567,7 +567,6 @@ namespace RaltaLia.Instruments.PelneTra
 
 		private void OnMainFormClosing(object sender, System.EventArgs e)
 		{
-			if (closingHandler != null) closingHandler(new LVInstrumentEventArgs(this));
 			Dispose();
 		}
 		#endregion Callbacks

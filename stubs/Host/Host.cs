@@ -235,8 +235,8 @@ namespace RaltaLia.Host
 		}
 
 		/// <summary>
-		/// The table raises Closing more than once while it closes: report it once, and leave
-		/// when its process has ended (leaving at once would fail the table's call).
+		/// The table raises Closing as it closes: report it once, and leave when its process has
+		/// ended (leaving at once would fail the table's call).
 		/// </summary>
 		internal static void OnTableClosing()
 		{

@@ -61,8 +61,8 @@ namespace RaltaLia.Instruments.PelneTra
                             try
                             {
                                 // waitForClose stays reset while Close runs, so
-                                // OnInstrumentClosing blocks until it is set again. If Close
-                                // throws, it stays reset.
+                                // OnInstrumentClosing blocks until it is set again, also when
+                                // Close throws.
                                 this.waitForClosingEvent.Reset();
                                 this.waitForClose.Reset();
                                 ((IWindowsFormProxy)o).Close();
@@ -71,6 +71,7 @@ namespace RaltaLia.Instruments.PelneTra
                             }
                             catch(Exception e)
                             {
+                                this.waitForClose.Set();
                                 Trace.WriteLine("LVDacEmsModuleFrm : " + e.Message);
                                 break;
                             }
@@ -304,9 +305,11 @@ namespace RaltaLia.Instruments.PelneTra
                         {
                             ((IInstrument) instrument).Closing +=new InstrumentClosingHandler(mInstrumentEventSink.OnInstrumentClosing);
                             ((IInstrument) instrument).Loaded +=new InstrumentLoadedHandler(mInstrumentEventSink.OnInstrumentLoaded);
-                            // The table's ModifyingSettings and ModifyingData handlers are added
-                            // once for every created instrument, so several instruments add them
-                            // several times.
+                            // The table's ModifyingSettings and ModifyingData handlers are taken
+                            // off before they are added, so they stay added once however many
+                            // instruments are created.
+                            PelneTra.GetApp().ModifyingSettings -= new InstrumentModifyingSettingsHandler(mInstrumentEventSink.OnDataTableModifyingSettings);
+                            PelneTra.GetApp().ModifyingData -= new InstrumentModifyingHandler(mInstrumentEventSink.OnDataTableModifyingData);
                             PelneTra.GetApp().ModifyingSettings += new InstrumentModifyingSettingsHandler(mInstrumentEventSink.OnDataTableModifyingSettings);
                             PelneTra.GetApp().ModifyingData += new InstrumentModifyingHandler(mInstrumentEventSink.OnDataTableModifyingData);
                         }
@@ -343,16 +346,19 @@ namespace RaltaLia.Instruments.PelneTra
         private void OnTranslate(object sender, EventArgs e)
         {
             string language = LVLanguage.GetLanguage();
-            // Enumerates without taking the lock used elsewhere. Only the first form proxy of each
-            // type is updated.
-            foreach(KnownInstrumentType type in this.mKnownInstruments)
+            // Enumerates under the lock used elsewhere. Only the first form proxy of each type is
+            // updated.
+            lock(mKnownInstruments)
             {
-                foreach(object o in type.RemoteObjects)
+                foreach(KnownInstrumentType type in this.mKnownInstruments)
                 {
-                    if( o is IWindowsFormProxy )
+                    foreach(object o in type.RemoteObjects)
                     {
-                        ((IWindowsFormProxy)o).SetLanguage(language);
-                        break;
+                        if( o is IWindowsFormProxy )
+                        {
+                            ((IWindowsFormProxy)o).SetLanguage(language);
+                            break;
+                        }
                     }
                 }
             }

@@ -673,6 +673,7 @@ namespace RaltaLia.Instruments.PelneTra
 			lastStartTime				= 0;
 			lastStopDelay				= 0;
 			SetTimerInterval();
+			timer.SynchronizingObject	= this;
 
 			PelneTraModule module	= (PelneTraModule)PelneTra.GetApp().Module;
 
@@ -3937,8 +3938,7 @@ namespace RaltaLia.Instruments.PelneTra
 		}
 
 		/// <summary>
-		/// Timer callback. It runs on a thread-pool thread because this is System.Timers.Timer, not
-		/// the UI thread.
+		/// Timer callback. It runs on the UI thread, the timer's SynchronizingObject.
 		/// </summary>
 		private void AddTimedRecord(Object source, ElapsedEventArgs e)
 		{
@@ -4124,13 +4124,17 @@ namespace RaltaLia.Instruments.PelneTra
 					// written only while a time column exists (timeColumn != -1).
 					if( (bool)this.requests[0] == true && timeColumn != -1) 
 					{
-						// This runs on the worker thread and touches the grid directly.
-						// CurrentCell gives the row where the next reading will be written.
-						DataGridViewCell cell	= this.dataGridView.Rows[this.dataGridView.CurrentCell.RowIndex].Cells[timeColumn];
-						// The elapsed time is measured when the request is serviced, not when it
-						// was queued.
-						uint time				= this.GetTotalTimeSinceFirstRecording();
-						cell.Value				= time.ToString();
+						// The grid and the timing fields belong to the UI thread, so the stamp is
+						// written there, before the readings that this request asks for.
+						this.BeginInvoke((MethodInvoker)delegate
+						{
+							// CurrentCell gives the row where the next reading will be written.
+							DataGridViewCell cell	= this.dataGridView.Rows[this.dataGridView.CurrentCell.RowIndex].Cells[timeColumn];
+							// The elapsed time is measured when the request is serviced, not when it
+							// was queued.
+							uint time				= this.GetTotalTimeSinceFirstRecording();
+							cell.Value				= time.ToString();
+						});
 					}
 					
 					// Setting RecordMode to AskData raises OnSettingsChanged, which calls

@@ -4024,13 +4024,13 @@ namespace RaltaLia.Instruments.PelneTra
 			// start and adds the total saved at the last stop (lastStopDelay).
 			if(timerSetting.StopTime)
 			{
-				// Convert.ToUInt16 rounds to the nearest whole unit and throws OverflowException
-				// above 65535. For example, 1.5 min rounds to 2.
-				totalTimeSinceFirstRecording		= Convert.ToUInt16( ( currentTime - lastStartTime ) / factor + lastStopDelay);
+				// Convert.ToUInt32 rounds to the nearest whole unit. For example, 1.5 min rounds
+				// to 2.
+				totalTimeSinceFirstRecording		= Convert.ToUInt32( ( currentTime - lastStartTime ) / factor + lastStopDelay);
 			}
 			else
 			{
-				totalTimeSinceFirstRecording		= Convert.ToUInt16( ( currentTime - initialTime ) / factor);
+				totalTimeSinceFirstRecording		= Convert.ToUInt32( ( currentTime - initialTime ) / factor);
 			}
 			
 			return totalTimeSinceFirstRecording;

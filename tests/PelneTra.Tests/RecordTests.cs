@@ -48,6 +48,17 @@ namespace PelneTra.Tests
 			mHost.DataTable.RecordData();
 			TestHost.WaitFor(() => mHost.Asked == 3);
 			TestHost.WaitFor(() => mTable.Cell(0, 1).Equals(1.41));
+
+			// A recording more than 18 hours (65535 s) after the first gets its elapsed time too.
+			mTable.Run(() =>
+			{
+				mTable.Grid.CurrentCell = mTable.Grid.Rows[3].Cells[0];
+				mTable.Form.GetType().GetField("initialTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.SetValue(mTable.Form, DateTime.Now.Ticks - TimeSpan.FromHours(19).Ticks);
+			});
+			mTable.Command("Edit.RecordData");
+			TestHost.WaitFor(() => mTable.Cell(3, 2) != null);
+			Assert.InRange(Convert.ToInt32(mTable.Cell(3, 0)), 68400, 68410);
 		}
 
 		[Fact]

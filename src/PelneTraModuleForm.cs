@@ -2817,7 +2817,9 @@ namespace RaltaLia.Instruments.PelneTra
 						printDialog.Document			= printDocument;
 						printDialog.AllowSomePages		= true;
 
-						if(printDialog.ShowDialog() != DialogResult.OK)
+						DialogResult printResult		= printDialog.ShowDialog();
+						printDialog.Dispose();
+						if(printResult != DialogResult.OK)
 						{
 							break;
 						}
@@ -2850,6 +2852,7 @@ namespace RaltaLia.Instruments.PelneTra
 							printPreview.SetBounds		(20, 20, this.Width, this.Height);
 						}
 						printPreview.ShowDialog();
+						printPreview.Dispose();
 						break;
 
 					case "File.PrintSetup":
@@ -2860,6 +2863,7 @@ namespace RaltaLia.Instruments.PelneTra
 						printSetup.Document				= printDocument;
 
 						printSetup.ShowDialog();
+						printSetup.Dispose();
 						break;
 
 					case "File.Close" :
@@ -3792,6 +3796,11 @@ namespace RaltaLia.Instruments.PelneTra
 			e.Graphics.ResetTransform();
 			e.Graphics.EndContainer(container);
 			e.Graphics.ResetClip();
+
+			format.Dispose();
+			font.Dispose();
+			fontLVSOFT.Dispose();
+			brush.Dispose();
 		}
 
 		/// <summary>

@@ -3593,9 +3593,9 @@ namespace RaltaLia.Instruments.PelneTra
 						dataTable.ModifySettings();
 						dataTable.ModifyData();
 
-						// Sets the time column to 0 after the grid is rebuilt, even when no time
-						// column was added by AddTimeColumn.
-						timeColumn = 0;
+						// The time column is 0 after the grid is rebuilt only when AddTimeColumn
+						// added one.
+						timeColumn = existingTimeData ? 0 : -1;
 
 						break;
 

@@ -3350,10 +3350,11 @@ namespace RaltaLia.Instruments.PelneTra
 
 								for(int i = 0; i < dataGridView.Rows.Count; i++)
 								{
-									if(dataGridView.Rows[i].Cells[col].Value != null)
+									if(dataGridView.Rows[i].Cells[col].Value != null && dataGridView.Rows[i].Cells[col].Value.ToString() != "")
 									{
 										// Cells are parsed with Convert.ToSingle, so text that is
-										// not a number throws and goes to the catch below.
+										// not a number throws and goes to the catch below. An
+										// empty cell, as Cut leaves it, is skipped.
 										dataGridView.Rows[i].Cells[col].Value		= Convert.ToSingle(dataGridView.Rows[i].Cells[col].Value) * multiplier;
 									}
 								}

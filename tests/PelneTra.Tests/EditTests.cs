@@ -163,12 +163,19 @@ namespace PelneTra.Tests
 			int oneLine = mTable.Get(() => mTable.Grid.ColumnHeadersHeight);
 			mTable.SetCell(0, 0, "2.5");
 			mTable.SetCell(1, 0, "-1");
+			// A cell that Cut has emptied is passed over: the values below it are rescaled too.
+			mTable.SetCell(2, 0, "7");
+			mTable.SetCell(3, 0, "4");
+			mTable.Select(2, 0, 2, 0);
+			mTable.Command("Edit.Cut");
 			mTable.Select(0, 0, 0, 0);
 			mTable.Command("Edit.Properties", TableFixture.Fill("textBoxLabel", "U", "textBoxUnit", "mV", "textBoxDescription", "probe"));
 			Assert.Equal("2.5", mTable.Cell(0, 0));
 			mTable.Command("Edit.Properties", TableFixture.Fill("textBoxUnit", "uV"));
 			Assert.Equal(2500f, Convert.ToSingle(mTable.Cell(0, 0)), 1);
 			Assert.Equal(-1000f, Convert.ToSingle(mTable.Cell(1, 0)), 1);
+			Assert.Equal("", mTable.Cell(2, 0));
+			Assert.Equal(4000f, Convert.ToSingle(mTable.Cell(3, 0)), 1);
 			Assert.Equal("uV", mTable.ColumnInfo(0).Unit);
 			Assert.Equal("U\n (uV)", mTable.Get(() => mTable.Grid.Columns[0].HeaderText));
 			mTable.Run(() => mTable.Grid.Refresh());

@@ -2407,10 +2407,10 @@ namespace RaltaLia.Instruments.PelneTra
 				menuContextDeleteRow.Visible		= (e.RowIndex > -1 && e.ColumnIndex == -1);
 				
 				Point clickedCell			= new Point();
-				// Turns screen coordinates into coordinates relative to the form for the context
-				// menu, using the form and grid locations as offsets.
-				clickedCell.X				= Cursor.Position.X - this.Location.X - this.dataGridView.Location.X;
-				clickedCell.Y				= Cursor.Position.Y - this.Location.Y - this.dataGridView.Location.Y;
+				// Turns screen coordinates into coordinates relative to the form's client area for
+				// the context menu.
+				clickedCell.X				= this.PointToClient(Cursor.Position).X;
+				clickedCell.Y				= this.PointToClient(Cursor.Position).Y;
 
 				this.contextMenu.Show(this, clickedCell);
 			}

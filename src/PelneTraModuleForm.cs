@@ -2090,6 +2090,7 @@ namespace RaltaLia.Instruments.PelneTra
 			
 			// kill request manager thread
 			requestManager.Abort();
+			timer.Stop();
 
 			// give back the focus to the parent
 			IntPtr parentHwnd = ((LVApp)PelneTra.GetApp()).GetWndParent();

@@ -567,7 +567,7 @@ namespace RaltaLia.Instruments.PelneTra
 					this.waitRequests.Set();
 				}
 			}
-			else if( recordSettingsForm.IsTimeDataSelected() )
+			else if( recordSettingsForm.IsTimeDataSelected() && timeColumn != -1 )
 			{
 				if( timeColumn != -1 )
 				{

@@ -569,13 +569,10 @@ namespace RaltaLia.Instruments.PelneTra
 			}
 			else if( recordSettingsForm.IsTimeDataSelected() && timeColumn != -1 )
 			{
-				if( timeColumn != -1 )
+				lock( this.requests )
 				{
-					lock( this.requests )
-					{
-						this.requests.Add( true );
-						this.waitRequests.Set();
-					}
+					this.requests.Add( true );
+					this.waitRequests.Set();
 				}
 			}
 			else 

@@ -2404,11 +2404,9 @@ namespace RaltaLia.Instruments.PelneTra
 				menuContextInsertRow.Visible		= (e.RowIndex > -1 && e.ColumnIndex == -1);						
 				menuContextDeleteRow.Visible		= (e.RowIndex > -1 && e.ColumnIndex == -1);
 				
-				Point clickedCell			= new Point();
 				// Turns screen coordinates into coordinates relative to the form's client area for
 				// the context menu.
-				clickedCell.X				= this.PointToClient(Cursor.Position).X;
-				clickedCell.Y				= this.PointToClient(Cursor.Position).Y;
+				Point clickedCell			= this.PointToClient(Cursor.Position);
 
 				this.contextMenu.Show(this, clickedCell);
 			}

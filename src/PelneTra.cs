@@ -456,7 +456,7 @@ namespace RaltaLia.Instruments.PelneTra
 
 		public IFactory AcqFactory
 		{
-			get {return (RaltaLia.AcqInterfaces.IFactory)this.mAcqFactory;}
+			get {return this.mAcqFactory;}
 		}
 
 		public PelneTraModule Module
@@ -839,7 +839,7 @@ namespace RaltaLia.Instruments.PelneTra
 							}
 							catch
 							{
-								doubleData[i + (j*nbRows)] = (double)0;
+								doubleData[i + (j*nbRows)] = 0;
 							}
 						}
 
@@ -911,11 +911,11 @@ namespace RaltaLia.Instruments.PelneTra
 			switch (interfaceName)
 			{
 				case "IInstrument":
-					instance = ((PelneTra)LVApp.GetApp(typeof(PelneTra)));
+					instance = LVApp.GetApp(typeof(PelneTra));
 					break;
 
 				case "IWindowsFormProxy":
-					Form AcqMainForm = ((LVApp)PelneTra.GetApp()).MainForm;
+					Form AcqMainForm = PelneTra.GetApp().MainForm;
 					if (AcqMainForm != null)
 						instance = new PelneTraFormProxy(AcqMainForm);
 					break;

@@ -68,7 +68,7 @@ namespace RaltaLia.Instruments.PelneTra
                 {
                     LVLanguage.SetLanguage(language);
                     // Change the language for the module as well
-                    ((LVApp)PelneTra.GetApp()).Settings[0].Value = language;
+                    PelneTra.GetApp().Settings[0].Value = language;
                 }
 			}
 		}
@@ -143,7 +143,7 @@ namespace RaltaLia.Instruments.PelneTra
             PelneTraSerializable dataTableEmsSerialize = new PelneTraSerializable();
             
             instrument.GetSettings(ref dataTableEmsSerialize);
-            return (IEmsSerializable)dataTableEmsSerialize;
+            return dataTableEmsSerialize;
         
         }
         public void SetSettings(IEmsSerializable dataTableDeserialize) 

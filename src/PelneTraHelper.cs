@@ -29,14 +29,14 @@ namespace RaltaLia.Instruments.PelneTra
         {
             // Applying settings from another thread is queued with BeginInvoke, so it returns
             // before the settings are applied.
-            if (((PelneTraModuleForm)((LVApp)PelneTra.GetApp()).MainForm).InvokeRequired)
+            if (PelneTra.GetApp().MainForm.InvokeRequired)
             {
                 MethodInvoker_AssignValuesToSettings mi = new MethodInvoker_AssignValuesToSettings(AssignValuesToSettings);
-                ((PelneTraModuleForm)((LVApp)PelneTra.GetApp()).MainForm).BeginInvoke(mi, dataTableDeserialize);
+                PelneTra.GetApp().MainForm.BeginInvoke(mi, dataTableDeserialize);
             }
             else
             {
-                PelneTraModuleForm form = ((PelneTraModuleForm)((LVApp)PelneTra.GetApp()).MainForm);
+                PelneTraModuleForm form = (PelneTraModuleForm)PelneTra.GetApp().MainForm;
                 PelneTraRecordForm recordForm = form.RecordForm;
 
                 recordForm.AssignValuesToSettings(dataTableDeserialize);
@@ -52,7 +52,7 @@ namespace RaltaLia.Instruments.PelneTra
         /// </summary>
         public void AssignSettingsToValues(ref PelneTraSerializable dataTableSerialize)
         {
-            PelneTraModuleForm form = ((PelneTraModuleForm)((LVApp)PelneTra.GetApp()).MainForm);
+            PelneTraModuleForm form = (PelneTraModuleForm)PelneTra.GetApp().MainForm;
             PelneTraRecordForm recordForm = form.RecordForm;
             
             recordForm.AssignSettingsToValues(ref dataTableSerialize);

@@ -316,7 +316,7 @@ namespace RaltaLia.Instruments.PelneTra
 
                         lock(mKnownInstruments)
                         {
-                            ((KnownInstrumentType)mKnownInstruments[knownInstrumentName]).RemoteObjects.Add(instrument);
+                            mKnownInstruments[knownInstrumentName].RemoteObjects.Add(instrument);
                         }
                         i++;
                         nbrFails = 0;

@@ -331,7 +331,7 @@ namespace RaltaLia.Instruments.PelneTra
 		/// </summary>
 		public void InitEventPropertyGrid() 
 		{
-			LVCommonSettings commonSettings = ((PelneTraModule)PelneTra.GetApp().Module).Settings;
+			LVCommonSettings commonSettings = PelneTra.GetApp().Module.Settings;
 						
 			// set event handlers
 			commonSettings[(int)PelneTraSettings.Setting.RecordMode].SettingChanged += new System.EventHandler(this.OnSettingsChanged);
@@ -672,7 +672,7 @@ namespace RaltaLia.Instruments.PelneTra
 			SetTimerInterval();
 			timer.SynchronizingObject	= this;
 
-			PelneTraModule module	= (PelneTraModule)PelneTra.GetApp().Module;
+			PelneTraModule module	= PelneTra.GetApp().Module;
 
 			recordSettingsForm			= new PelneTraRecordForm();
 
@@ -2090,9 +2090,9 @@ namespace RaltaLia.Instruments.PelneTra
 			timer.Stop();
 
 			// give back the focus to the parent
-			IntPtr parentHwnd = ((LVApp)PelneTra.GetApp()).GetWndParent();
+			IntPtr parentHwnd = PelneTra.GetApp().GetWndParent();
 			Win32.SetActiveWindow(parentHwnd.ToInt32());
-			Win32.SetFocus(((LVApp)PelneTra.GetApp()).GetWndParent().ToInt32());
+			Win32.SetFocus(PelneTra.GetApp().GetWndParent().ToInt32());
 		}
 
 		/// <summary>
@@ -2229,7 +2229,7 @@ namespace RaltaLia.Instruments.PelneTra
 			int colCnt							= 0;
 
 			
-			PelneTraModule module			= (PelneTraModule)PelneTra.GetApp().Module;
+			PelneTraModule module			= PelneTra.GetApp().Module;
 			
 			// After this call the table has settings, so the record commands no longer ask for
 			// settings first.
@@ -2707,7 +2707,7 @@ namespace RaltaLia.Instruments.PelneTra
 		private void ProcessCommand(string id)
 		{
 			PelneTra dataTable					= PelneTra.GetApp();
-			PelneTraModule module				= (PelneTraModule)PelneTra.GetApp().Module;
+			PelneTraModule module				= PelneTra.GetApp().Module;
 
 			try
 			{
@@ -3605,11 +3605,11 @@ namespace RaltaLia.Instruments.PelneTra
 						break;
 
 					case "RaltaLia.HomePage":
-						((LVApp)PelneTra.GetApp()).OpenBrowser("http://www.raltalia.example");
+						PelneTra.GetApp().OpenBrowser("http://www.raltalia.example");
 						break;
 
 					case "RaltaLia.TechSupport":
-						((LVApp)PelneTra.GetApp()).OpenEmailClient("services@raltalia.example", null, null, "", "");
+						PelneTra.GetApp().OpenEmailClient("services@raltalia.example", null, null, "", "");
 						break;
 
 					default:
@@ -3771,8 +3771,8 @@ namespace RaltaLia.Instruments.PelneTra
 			// units.
 			e.Graphics.Clip											= new Region(new RectangleF((int)printBounds.Left, 
 																							(int)(printBounds.Top + raltaliaSize + 20),
-																							(int)width, 
-																						    (int)height));
+																							width, 
+																						    height));
 
 			// Printing is marshalled to the UI thread because PrintTable changes the grid.
 			// HasMorePages stays true until the print helper reports the end.
@@ -4115,7 +4115,7 @@ namespace RaltaLia.Instruments.PelneTra
 		/// </summary>
 		private void ManageRequests()
 		{
-			LVCommonSettings commonSettings				= ((PelneTraModule)PelneTra.GetApp().Module).Settings;
+			LVCommonSettings commonSettings				= PelneTra.GetApp().Module.Settings;
 			
 			for(;;)
 			{
@@ -4128,7 +4128,7 @@ namespace RaltaLia.Instruments.PelneTra
 				{			
 					// Only the head entry is read. True means a time stamp is wanted, and it is
 					// written only while a time column exists (timeColumn != -1).
-					if( (bool)this.requests[0] == true && timeColumn != -1) 
+					if( (bool)this.requests[0] && timeColumn != -1) 
 					{
 						// The grid and the timing fields belong to the UI thread, so the stamp is
 						// written there, before the readings that this request asks for.

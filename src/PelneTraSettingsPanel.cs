@@ -53,7 +53,7 @@ namespace RaltaLia.Instruments.PelneTra
 			RaltaLia.PropertyBag editProperties = new RaltaLia.PropertyBag();
 
 			//Activate editing of the Settings section
-			ActivateSection(((LVModule)PelneTra.GetApp().Module).Settings
+			ActivateSection(PelneTra.GetApp().Module.Settings
 				,editProperties
 				, new LVSettingCategory("DataTable")
 				);

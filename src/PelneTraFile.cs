@@ -109,7 +109,6 @@ namespace RaltaLia.Instruments.PelneTra
             string			typeName = "";
             char			fileChar;
             int				i;
-            uint			read = 0;
             int				nCol;
             int				nRow;
             uint			colNumber = 0;
@@ -136,11 +135,6 @@ namespace RaltaLia.Instruments.PelneTra
                 stream.Close();
                 return null;
             }
-
-            nCol = 0;
-            nRow = 0;
-            colNumber = 0;
-            yValues = 0;
 
             PelneTraFile = new PelneTraFile();
 
@@ -175,7 +169,7 @@ namespace RaltaLia.Instruments.PelneTra
                 {
                     // Each value is preceded by a 32-bit value that is read and discarded. Values
                     // are stored as doubles, not strings.
-                    read = reader.ReadUInt32();
+                    reader.ReadUInt32();
                     yValues = reader.ReadDouble();
                     columnData.Add(yValues);
                 }

@@ -56,9 +56,7 @@ namespace RaltaLia.Instruments.PelneTra
 			if(mInstrumentMainForm.InvokeRequired)
 			{
 				SetLanguageGoodThread del = new SetLanguageGoodThread(this.SetLanguage);
-				object[] args = new object[1];
-				args[0] = language;
-				mInstrumentMainForm.Invoke(del, args);
+				mInstrumentMainForm.Invoke(del, new object[] { language });
 			}
 			else
 			{

@@ -2,8 +2,6 @@ using System.Windows.Forms;
 
 namespace RaltaLia.Instruments.PelneTra
 {
-    using System.Windows.Forms;
-
     public class PelneTraHelper
     {
 

@@ -93,12 +93,12 @@ namespace RaltaLia.Instruments.PelneTra
 
         public void GetSettings(ref PelneTraSerializable dataTableSerialize)
         {
-            PelneTraHelper dataTableHelper = new PelneTraHelper(ref dataTableSerialize);
+            new PelneTraHelper(ref dataTableSerialize);
         }
 
         public void SetSettings(PelneTraSerializable meteringDeserialize)
         {
-            PelneTraHelper  helper = new PelneTraHelper(meteringDeserialize);
+            new PelneTraHelper(meteringDeserialize);
         }
 
         public PelneTraSettingsPanel SettingsPanel

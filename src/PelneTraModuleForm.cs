@@ -659,10 +659,6 @@ namespace RaltaLia.Instruments.PelneTra
 		/// </summary>
 		protected override void Initialize()
 		{		
-			ArrayList instrumentBrowserSettingList = new ArrayList();
-			LVRecordSetting instrumentBrowserSettings = new LVRecordSetting();
-			
-
 			timerSetting				= new LVTimerForm();
 			recordNumber				= System.Convert.ToInt32(timerSetting.Number);
 			timeColumn					= -1;
@@ -671,8 +667,6 @@ namespace RaltaLia.Instruments.PelneTra
 			lastStopDelay				= 0;
 			SetTimerInterval();
 			timer.SynchronizingObject	= this;
-
-			PelneTraModule module	= PelneTra.GetApp().Module;
 
 			recordSettingsForm			= new PelneTraRecordForm();
 
@@ -2092,7 +2086,7 @@ namespace RaltaLia.Instruments.PelneTra
 			// give back the focus to the parent
 			IntPtr parentHwnd = PelneTra.GetApp().GetWndParent();
 			Win32.SetActiveWindow(parentHwnd.ToInt32());
-			Win32.SetFocus(PelneTra.GetApp().GetWndParent().ToInt32());
+			Win32.SetFocus(parentHwnd.ToInt32());
 		}
 
 		/// <summary>
@@ -2218,8 +2212,7 @@ namespace RaltaLia.Instruments.PelneTra
 		/// </summary>
 		private void ChangeRecordSettings()
 		{
-			ArrayList setting					= new ArrayList();
-			ArrayList instrumentGroupSetting	= new ArrayList();
+			ArrayList setting;
 			string instrument					= "";
 			string item							= "";
 			string mode							= "";
@@ -2228,9 +2221,6 @@ namespace RaltaLia.Instruments.PelneTra
 			bool isSelected						= false;
 			int colCnt							= 0;
 
-			
-			PelneTraModule module			= PelneTra.GetApp().Module;
-			
 			// After this call the table has settings, so the record commands no longer ask for
 			// settings first.
 			newTable = false;
@@ -2239,7 +2229,6 @@ namespace RaltaLia.Instruments.PelneTra
 
 			for(int i = 0; i < setting.Count; i++)
 			{
-				instrumentGroupSetting = new ArrayList();
 				for(int j = 0; j < ((ArrayList)setting[i]).Count; j++)
 				{
 					instrument			= ((LVRecordSetting)((ArrayList)setting[i])[j]).Instrument;
@@ -2276,7 +2265,7 @@ namespace RaltaLia.Instruments.PelneTra
 		/// <returns>Number of settings to record.</returns>
 		private int GetNumberSettingsToRecord()
 		{
-			ArrayList setting			= new ArrayList();
+			ArrayList setting;
 			int totalSettingsToRecord	= 0;
 
 			setting	= recordSettingsForm.GetSettingsToRecord();
@@ -2576,7 +2565,7 @@ namespace RaltaLia.Instruments.PelneTra
 		/// </summary>
 		private void LoadFile()
 		{
-			ArrayList data		= new ArrayList();
+			ArrayList data;
 			int colNb			= ((PelneTraFile)fileMgr.CurrentFile).NbrCol; 
 			int nbrRow			= ((PelneTraFile)fileMgr.CurrentFile).NbrRow;
 		
@@ -2707,7 +2696,6 @@ namespace RaltaLia.Instruments.PelneTra
 		private void ProcessCommand(string id)
 		{
 			PelneTra dataTable					= PelneTra.GetApp();
-			PelneTraModule module				= PelneTra.GetApp().Module;
 
 			try
 			{
@@ -3245,10 +3233,6 @@ namespace RaltaLia.Instruments.PelneTra
 
 					case "Edit.Properties":
 					{
-						// Return value unused. The column edited is chosen below from the
-						// selection mode.
-						recordSettingsForm.GetRecordSetting( dataGridView.CurrentCell.ColumnIndex );
-
 						float prevMultiplier = 1;
 						float multiplier = 1;
 
@@ -3696,9 +3680,6 @@ namespace RaltaLia.Instruments.PelneTra
 			//name of the current data table file
 			string dataTableName = fileMgr.CurrentFile.Name;
 
-			//center of the page
-			StringFormat format = new StringFormat();
-
 			//define text font
 			Font font = new Font("Arial", 12, FontStyle.Bold);
 
@@ -3794,7 +3775,6 @@ namespace RaltaLia.Instruments.PelneTra
 			e.Graphics.EndContainer(container);
 			e.Graphics.ResetClip();
 
-			format.Dispose();
 			font.Dispose();
 			fontLVSOFT.Dispose();
 			brush.Dispose();
@@ -3829,9 +3809,8 @@ namespace RaltaLia.Instruments.PelneTra
 				// insert new column within the others
 				dataGridView.Columns.Insert(columnToInsert, column);
 				columnsInfo.Insert(columnToInsert, new LVColumnInfo( columnToInsert ));
-				string text							= Strings.LKEY_91;
 
-				dataGridView.Columns[columnToInsert].HeaderText	= text;
+				dataGridView.Columns[columnToInsert].HeaderText	= Strings.LKEY_91;
 			}	
 			this.UpdateStatusBar( dataGridView.CurrentCell.RowIndex, dataGridView.CurrentCell.ColumnIndex );
 
@@ -3893,7 +3872,6 @@ namespace RaltaLia.Instruments.PelneTra
 
 			// delete previously added column
 			colCnt											= dataGridView.SelectedCells.Count;
-			cell											= dataGridView.Rows[0].Cells[0];
 			firstColIndex									= dataGridView.SelectedCells[0].ColumnIndex;
 			lastColIndex									= dataGridView.SelectedCells[colCnt - 1].ColumnIndex;
 			selectedCol										= Math.Abs(lastColIndex - firstColIndex) + 1;
@@ -3906,10 +3884,6 @@ namespace RaltaLia.Instruments.PelneTra
 			{
 				dataGridView.Columns.RemoveAt(columnToInsert);
 				columnsInfo.RemoveAt(columnToInsert);
-
-				DataGridViewColumn column						= new DataGridViewColumn( cell );
-				column.HeaderCell.Style.Alignment				= DataGridViewContentAlignment.MiddleCenter;
-				column.DefaultCellStyle.Alignment				= DataGridViewContentAlignment.MiddleCenter;
 			}		
 
 			this.UpdateStatusBar( dataGridView.CurrentCell.RowIndex, dataGridView.CurrentCell.ColumnIndex );

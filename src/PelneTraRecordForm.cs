@@ -184,7 +184,6 @@ namespace RaltaLia.Instruments.PelneTra
 			for (int i = 0; i < dataTableDeserialize.getNbInstrument(); i++)
 			{
 				temp = new ArrayList();
-				recordSetting = new LVRecordSetting();
 
 				for (int j = 0; j < dataTableDeserialize.getNbSetting(i); j++)
 				{

@@ -915,9 +915,9 @@ namespace RaltaLia.Instruments.PelneTra
 					break;
 
 				case "IWindowsFormProxy":
-					Form AcqMainForm = PelneTra.GetApp().MainForm;
-					if (AcqMainForm != null)
-						instance = new PelneTraFormProxy(AcqMainForm);
+					Form mainForm = PelneTra.GetApp().MainForm;
+					if (mainForm != null)
+						instance = new PelneTraFormProxy(mainForm);
 					break;
 
 				default:

@@ -113,7 +113,7 @@ namespace RaltaLia.Instruments.PelneTra
             int				nRow;
             uint			colNumber = 0;
             double			yValues = 0;
-            PelneTraFile PelneTraFile;
+            PelneTraFile dataTableFile;
             LVColumnInfo    colInfo;
             ArrayList		columnData;
 
@@ -136,13 +136,13 @@ namespace RaltaLia.Instruments.PelneTra
                 return null;
             }
 
-            PelneTraFile = new PelneTraFile();
+            dataTableFile = new PelneTraFile();
 
             // Read number of columns
             nCol = reader.ReadInt32();
             // Setting NbrCol reallocates the colInfo and data arrays. It must happen before any
             // column is stored.
-            PelneTraFile.NbrCol = nCol;
+            dataTableFile.NbrCol = nCol;
             // For each columns, read the info and the values.
             for (i=0;i<nCol;i++)
             {
@@ -163,8 +163,8 @@ namespace RaltaLia.Instruments.PelneTra
                 columnData = new ArrayList();
                 // NbrRow becomes the largest row count across the columns. It stays at least the
                 // default of 100.
-                if (nRow >= PelneTraFile.NbrRow)
-                    PelneTraFile.NbrRow = nRow;
+                if (nRow >= dataTableFile.NbrRow)
+                    dataTableFile.NbrRow = nRow;
                 for (int j=0;j<nRow;j++)
                 {
                     // Each value is preceded by a 32-bit value that is read and discarded. Values
@@ -174,17 +174,17 @@ namespace RaltaLia.Instruments.PelneTra
                     columnData.Add(yValues);
                 }
                 
-                PelneTraFile.SetData((int)colNumber, columnData);
-                PelneTraFile.SetColInfo((int)colNumber, colInfo);
+                dataTableFile.SetData((int)colNumber, columnData);
+                dataTableFile.SetColInfo((int)colNumber, colInfo);
             }
 
             // Pads every column to NbrRow. This requires every column slot to have been filled,
             // otherwise data[col] is null and this throws.
-            PelneTraFile.FillDataForOldFile();
+            dataTableFile.FillDataForOldFile();
              
             stream.Close();
 
-            return (PelneTraFile);
+            return (dataTableFile);
 
                     
         }

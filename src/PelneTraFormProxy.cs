@@ -136,26 +136,26 @@ namespace RaltaLia.Instruments.PelneTra
 
         public IEmsSerializable GetSettings() 
         {
-            PelneTraModule instrument = PelneTra.GetApp().Module;
+            PelneTraModule module = PelneTra.GetApp().Module;
 
             PelneTraSerializable dataTableEmsSerialize = new PelneTraSerializable();
             
-            instrument.GetSettings(ref dataTableEmsSerialize);
+            module.GetSettings(ref dataTableEmsSerialize);
             return dataTableEmsSerialize;
         
         }
         public void SetSettings(IEmsSerializable dataTableDeserialize) 
         {
-            PelneTraModule instrument = PelneTra.GetApp().Module;
-            instrument.SetSettings((PelneTraSerializable)dataTableDeserialize);
+            PelneTraModule module = PelneTra.GetApp().Module;
+            module.SetSettings((PelneTraSerializable)dataTableDeserialize);
         }
         /// <summary>
         /// The version argument is ignored.
         /// </summary>
         public void SetSettings(IEmsSerializable dataTableDeserialize, string version) 
         {
-            PelneTraModule instrument = PelneTra.GetApp().Module;
-            instrument.SetSettings((PelneTraSerializable)dataTableDeserialize);
+            PelneTraModule module = PelneTra.GetApp().Module;
+            module.SetSettings((PelneTraSerializable)dataTableDeserialize);
         }
         #region Event handling
 		private void f_Closing(object sender, CancelEventArgs e)

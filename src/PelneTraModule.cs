@@ -96,9 +96,9 @@ namespace RaltaLia.Instruments.PelneTra
             new PelneTraHelper(ref dataTableSerialize);
         }
 
-        public void SetSettings(PelneTraSerializable meteringDeserialize)
+        public void SetSettings(PelneTraSerializable dataTableDeserialize)
         {
-            new PelneTraHelper(meteringDeserialize);
+            new PelneTraHelper(dataTableDeserialize);
         }
 
         public PelneTraSettingsPanel SettingsPanel
@@ -219,7 +219,7 @@ namespace RaltaLia.Instruments.PelneTra
         {
             ArrayList setting =new ArrayList();  
             ArrayList units = new ArrayList();
-            object graphO = null;
+            object graphProxy = null;
 
             lock(this.mKnownInstruments)
             {
@@ -231,17 +231,17 @@ namespace RaltaLia.Instruments.PelneTra
                         {
                             if( o is IGraphProxy )
                             {
-                                graphO = o;
+                                graphProxy = o;
                                 break;
                             }
                         }
                     }
                 }
             }
-            if (graphO != null)
+            if (graphProxy != null)
             {
                 ((PelneTraModuleForm)this.ModuleForm).GetGraphSetting(ref setting, ref units);
-                ((IGraphProxy)graphO).AddGraphSetting(setting, units);
+                ((IGraphProxy)graphProxy).AddGraphSetting(setting, units);
             }
         }
 
@@ -251,7 +251,7 @@ namespace RaltaLia.Instruments.PelneTra
         protected override void OnDataTableModifyingData(LVInstrumentEventArgs e)
         {
             ArrayList data = new ArrayList();
-            object graphO = null;
+            object graphProxy = null;
 
             lock(this.mKnownInstruments)
             {
@@ -263,7 +263,7 @@ namespace RaltaLia.Instruments.PelneTra
                         {
                             if( o is IGraphProxy )
                             {
-                                graphO = o;
+                                graphProxy = o;
                                 break;
                             }
                         }
@@ -271,10 +271,10 @@ namespace RaltaLia.Instruments.PelneTra
                 }
             }
 
-            if (graphO != null)
+            if (graphProxy != null)
             {
                 ((PelneTraModuleForm)this.ModuleForm).GetGraphData(ref data);
-                ((IGraphProxy)graphO).AddGraphData(data);
+                ((IGraphProxy)graphProxy).AddGraphData(data);
             }
         }
 

@@ -2493,7 +2493,7 @@ namespace RaltaLia.Instruments.PelneTra
 		{
 			if(statusBar.InvokeRequired)
 			{
-				statusBar.BeginInvoke(new UpdatestatusBarDelegate(UpdateStatusBar), new object[] { rowIndex, colIndex });
+				statusBar.BeginInvoke(new UpdateStatusBarDelegate(UpdateStatusBar), new object[] { rowIndex, colIndex });
 				return;
 			}
 
@@ -4176,7 +4176,7 @@ namespace RaltaLia.Instruments.PelneTra
 			}
 		}
 
-		delegate void UpdatestatusBarDelegate(int rowIndex, int colIndex);
+		delegate void UpdateStatusBarDelegate(int rowIndex, int colIndex);
 		delegate void MethodInvoker_AddTableData(ArrayList data);
 		delegate void RemoveTableSettingsDelegate(string instrument);
 		delegate void DataAddedDelegate();

@@ -66,7 +66,7 @@ namespace RaltaLia.Instruments.PelneTra
                 {
                     LVLanguage.SetLanguage(language);
                     // Change the language for the module as well
-                    PelneTra.GetApp().Settings[0].Value = language;
+                    PelneTra.GetApp().Settings[(int)PelneTraAppSettings.Setting.Language].Value = language;
                 }
 			}
 		}

@@ -322,7 +322,7 @@ namespace RaltaLia.Instruments.PelneTra
 		/// </summary>
 		public void releaseParent() 
 		{
-			Win32.SetWindowLong(this.Handle, Win32.GWW_HWNDPARENT, (IntPtr)0);
+			Win32.SetWindowLong(this.Handle, Win32.GWW_HWNDPARENT, IntPtr.Zero);
 		}
 		
 		/// <summary>
@@ -3978,24 +3978,22 @@ namespace RaltaLia.Instruments.PelneTra
 			{
 				case LVTimerForm.TimeUnitsEnum.Sec:
 					//Convert ticks to s
-					factor							= 10000000;
+					factor							= TimeSpan.TicksPerSecond;
 					break;
 
 				case LVTimerForm.TimeUnitsEnum.Min:
 					//Convert ticks to min
-					factor							= 10000000 * 60;
-					// 10000000 * 60 is computed in int and equals 600,000,000, which still fits in
-					// an int.
+					factor							= TimeSpan.TicksPerMinute;
 					break;
 
 				case LVTimerForm.TimeUnitsEnum.Hr:
 					//Convert ticks to h
-					factor							= 10000000f * 60 * 60;
+					factor							= TimeSpan.TicksPerHour;
 					break;
 
 				default:
 					//Convert ticks to s
-					factor							= 10000000;
+					factor							= TimeSpan.TicksPerSecond;
 					break;
 			}
 		

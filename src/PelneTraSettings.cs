@@ -28,7 +28,7 @@ namespace RaltaLia.Instruments.PelneTra
 		{
 			// The indexer casts Setting to int, so Add calls must stay in the same order as the
 			// Setting enum.
-			mSettings.Add(new LVSetting(PelneTraSettings.RecordMode.None // Default value
+			mSettings.Add(new LVSetting(DEFAULT_RECORD_MODE // Default value
 				, (int)Setting.RecordMode // PropertyGrid ordering
 				, typeof(RecordMode) // Data type
 				, null // Validaters

@@ -557,18 +557,10 @@ namespace RaltaLia.Instruments.PelneTra
 		/// </summary>
 		public void AddAcquisitionRequest()
 		{
-			// While the timer runs (Stop enabled) and a time column exists, every request carries
-			// a time stamp.
-			if( tsBtnTimerStop.Enabled && timeColumn != -1 )
+			// While the timer runs (Stop enabled) or Time Data is chosen, and a time column exists,
+			// every request carries a time stamp.
+			if( (tsBtnTimerStop.Enabled || recordSettingsForm.IsTimeDataSelected()) && timeColumn != -1 )
 			{	
-				lock( this.requests )
-				{
-					this.requests.Add( true );
-					this.waitRequests.Set();
-				}
-			}
-			else if( recordSettingsForm.IsTimeDataSelected() && timeColumn != -1 )
-			{
 				lock( this.requests )
 				{
 					this.requests.Add( true );
